@@ -24,7 +24,7 @@ namespace FishieVsNORSAZA
             /// SetDefaultPointSize.
             /// </summary>
             public static PCFont loadFont(string fileName) {
-                StreamReader reader = new StreamReader("Content\\" + fileName + ".txt");
+                StreamReader reader = new StreamReader(TitleContainer.OpenStream("Content\\" + fileName + ".txt"));
                 string fileContents = reader.ReadToEnd();
                 int seekLoc = 0;
                 PCFont pcFont = new PCFont();
@@ -177,18 +177,29 @@ namespace FishieVsNORSAZA
                 }
                 return s.Split(new char[] { delimiters[0][0] });
             }
+            // MonoGame's ContentManager reads only its own built .xnb files, so the images, sounds
+            // and tunes are read from their plain files under the content folder.
             public static Texture2D loadImage(string fileName)
             {
-                return game.Content.Load<Texture2D>(fileName);
+                using (Stream stream = TitleContainer.OpenStream(game.Content.RootDirectory + "\\" + fileName + ".png")) {
+                    return Texture2D.FromStream(game.GraphicsDevice, stream);
+                }
             }
+            /// <summary>
+            /// The hue shift shader is not shipped, so every effect is MonoGame's plain sprite
+            /// effect, which leaves sprites as they are.
+            /// </summary>
             public static Effect loadEffect(string fileName) {
-                return game.Content.Load<Effect>(fileName);
+                return new SpriteEffect(game.GraphicsDevice);
             }
             public static SoundEffect loadSound(string fileName) {
-                return game.Content.Load<SoundEffect>(fileName);
+                using (Stream stream = TitleContainer.OpenStream(game.Content.RootDirectory + "\\" + fileName + ".wav")) {
+                    return SoundEffect.FromStream(stream);
+                }
             }
             public static Song loadTune(string fileName) {
-                return game.Content.Load<Song>(fileName);
+                string path = Path.Combine(AppContext.BaseDirectory, game.Content.RootDirectory, fileName.Replace('\\', '/') + ".ogg");
+                return Song.FromUri(fileName, new Uri(path, UriKind.Relative));
             }
 
             public static void setFontScale(PCFont font, float scale) {
@@ -270,7 +281,6 @@ namespace FishieVsNORSAZA
         partial class levels {
             public static GameBoard board;
 
-            public delegate void levelCreationFunction();
             public static void setup() {
                 remainingInstructions.Add(0, instructions0);
             }

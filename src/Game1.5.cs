@@ -25,8 +25,6 @@ namespace FishieVsNORSAZA
             public static int STATE_NEWBOARD = 3;
             public static int STATE_SHUTDOWN = 4;
 
-            public delegate void newBoardFunctionClass();
-
             public override void update(float delta)
             {
                 stateTime += delta;

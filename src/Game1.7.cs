@@ -315,7 +315,7 @@ namespace FishieVsNORSAZA
 				/// </summary>
 				public void hooray()
 				{
-					if (this.hoorayCooldown <= 0f)
+					if (hoorayCooldown <= 0f)
 					{
 						// Each sound list works as a rotating queue: the last entry is played,
 						// then put back at index 0, 1 or 2, so the same clip is not picked twice
@@ -326,7 +326,7 @@ namespace FishieVsNORSAZA
 						// Pan maps x from 0..600 to -1..1, so 300 is centre.
 						PC.playSound(sound, 1f, (this.positionx - 300f) / 300f, 0f);
 						hooraySounds.Insert((int)(random.getFloat() * 3f), sound);
-						this.hoorayCooldown = (float)sound.Duration.TotalSeconds * 0.5f;
+						hoorayCooldown = (float)sound.Duration.TotalSeconds * 0.5f;
 					}
 				}
 				

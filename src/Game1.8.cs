@@ -887,7 +887,7 @@ namespace FishieVsNORSAZA
             public float time;
             public bool doHue;
 
-            public Vom(Texture2D image, Texture2D flare, Texture2D norsazaImage, float x, float y, float dx, float dy, float a, float spin, float lifeSpan, Vector3 colour, float height, float maxHeight, float drag, bool doHue)
+            public Vom(Texture2D image, Texture2D flare, Texture2D norsazaImage, float x, float y, float dx, float dy, float a, float spin, float lifeSpan, Vector3 colour, float height, float maxHeight, float drag, bool doHue = false)
             {
                 this.image = image;
                 this.flareImage = flare;
@@ -1062,9 +1062,6 @@ namespace FishieVsNORSAZA
                 // A stencil buffer is requested because the stencil command list (type 2) draws
                 // into it.
                 Game1.PC.graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
-                // Visualization must be enabled for GetVisualizationData in update to return
-                // levels for beat counting.
-                MediaPlayer.IsVisualizationEnabled = true;
                 MediaPlayer.Volume = 0.5f;
                 Game1.PC.tuneVolume = 0.5f;
                 Game1.PC.oldTuneVolume = 0.5f;

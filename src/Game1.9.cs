@@ -570,6 +570,14 @@ namespace FishieVsNORSAZA
 				command.flag = colourize;
 			}
 
+			/// <summary>
+			/// Turns colourize on for one layer; setColourize(type, 0) turns it off again.
+			/// </summary>
+			public static void setColourize(int type)
+			{
+				setColourize(type, 1);
+			}
+
 			public static void allowAllAccess(String fileName)
 			{
 			}
@@ -685,6 +693,21 @@ namespace FishieVsNORSAZA
 			{
 				DrawCommand command = getNextCommand(type);
 				command.command = DrawCommand.COMMAND.DRAWMODENORMAL;
+			}
+
+			/// <summary>
+			/// Sets the blend mode of both the fishie and the norsaza layer.
+			/// </summary>
+			public static void drawmodeAdd()
+			{
+				drawmodeAdd(0);
+				drawmodeAdd(1);
+			}
+
+			public static void drawmodeNormal()
+			{
+				drawmodeNormal(0);
+				drawmodeNormal(1);
 			}
 
 			public static void fillRect(int type, int x, int y, int width, int height)

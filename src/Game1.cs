@@ -17,6 +17,8 @@ namespace FishieVsNORSAZA {
         const int FISHIE = 0;
         const int NORSAZA = 1;
         const int STENCIL = 2;
+        const int PLAYFIELD_SIZE_X = 600;
+        const int PLAYFIELD_SIZE_Y = 600;
 
         static ScoreBoard scoreBoard;
         static Effect hueShift;

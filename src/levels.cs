@@ -526,12 +526,12 @@ namespace FishieVsNORSAZA
             board.instructions = inst;
          }
 
-         public static void title(string[] t)
+         public static void title(params string[] t)
          {
             board.title = t;
          }
 
-         public static void zone(string[] z)
+         public static void zone(params string[] z)
          {
             board.zone = z;
             board.showZone = false;
