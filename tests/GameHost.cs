@@ -1,13 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Threading;
-using FishieVsNORSAZA;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -16,69 +13,68 @@ using Xunit;
 namespace FishieVsNORSAZA.Tests
 {
     /// <summary>
-    /// Runs Game1 as Program does, on one thread for every test (MonoGame ties itself to the first
-    /// thread that uses it), with a component that steps a test's script once a frame. A script
-    /// yields conditions; each one is polled every frame until it holds.
+    /// Runs Game1 as Program does, in a process of its own so that the game's static state is that
+    /// of a fresh start, with a component that steps a test's script once a frame. A script yields
+    /// conditions; each one is polled every frame until it holds.
     /// </summary>
     static class GameHost
     {
-        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        /// <summary>The storage folder of the game's run: a new, empty one for every run.</summary>
+        public static string SaveFolder => Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "FSTMSaveData");
 
-        static GameHost()
+        /// <summary>Runs the script in a new game process; returns whether it ran to its end before the game exited, and what the game wrote.</summary>
+        public static (bool finished, string output) Play(Func<IEnumerable<Func<bool>>> script, int pads = 1, int maxSeconds = 60)
         {
-            new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
-        }
-
-        public static void Play(Func<Game1, IEnumerable<Func<bool>>> script, int pads = 1, int maxSeconds = 60)
-        {
-            Exception failure = null;
-            var done = new ManualResetEventSlim();
-            work.Add(() =>
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (string arg in new[] { typeof(GameHost).Assembly.Location, script.Method.DeclaringType.AssemblyQualifiedName, script.Method.Name, pads.ToString() })
+                start.ArgumentList.Add(arg);
+            start.Environment["XDG_DATA_HOME"] = Directory.CreateTempSubdirectory("fishie").FullName;
+            using (Process game = Process.Start(start))
             {
-                try
+                var output = game.StandardOutput.ReadToEndAsync();
+                var error = game.StandardError.ReadToEndAsync();
+                if (!game.WaitForExit(maxSeconds * 1000))
                 {
-                    ResetStatics(typeof(Game1));
-                    using (var game = new Game1())
-                    {
-                        var driver = new Driver(game, script(game), pads, maxSeconds);
-                        game.Components.Add(driver);
-                        game.Run();
-                        failure = driver.Failure;
-                    }
+                    game.Kill();
+                    throw new TimeoutException("The game did not finish in time: " + error.Result);
                 }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                done.Set();
-            });
-            done.Wait();
-            if (failure != null)
-                throw new Exception("The game run failed", failure);
+                if (game.ExitCode > 1)
+                    throw new Exception("The game run failed: " + error.Result);
+                return (game.ExitCode == 0, output.Result);
+            }
         }
 
-        /// <summary>The game keeps its state in static fields; a fresh start runs their initialisers.</summary>
-        static void ResetStatics(Type type)
+        /// <summary>The game process: exits 0 when the script ran to its end, 1 when the game exited first.</summary>
+        public static int Main(string[] args)
         {
-            type.TypeInitializer?.Invoke(null, null);
-            foreach (Type nested in type.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
-                if (!nested.ContainsGenericParameters)
-                    ResetStatics(nested);
+            MethodInfo method = Type.GetType(args[0]).GetMethod(args[1], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            var script = (IEnumerable<Func<bool>>)method.Invoke(null, null);
+            using (var game = new Game1())
+            {
+                var driver = new Driver(game, script, int.Parse(args[2]));
+                game.Components.Add(driver);
+                game.Run();
+                if (driver.Failure != null)
+                {
+                    Console.Error.WriteLine(driver.Failure);
+                    return 2;
+                }
+                return driver.Finished ? 0 : 1;
+            }
         }
 
         class Driver : GameComponent
         {
             readonly IEnumerator<Func<bool>> script;
             readonly int pads;
-            readonly DateTime deadline;
             bool attached;
             public Exception Failure;
+            public bool Finished;
 
-            public Driver(Game game, IEnumerable<Func<bool>> script, int pads, int maxSeconds) : base(game)
+            public Driver(Game game, IEnumerable<Func<bool>> script, int pads) : base(game)
             {
                 this.script = script.GetEnumerator();
                 this.pads = pads;
-                deadline = DateTime.Now.AddSeconds(maxSeconds);
             }
 
             public override void Update(GameTime gameTime)
@@ -90,10 +86,11 @@ namespace FishieVsNORSAZA.Tests
                     else if (script.Current == null || script.Current())
                     {
                         if (!script.MoveNext())
+                        {
+                            Finished = true;
                             Game.Exit();
+                        }
                     }
-                    if (DateTime.Now > deadline)
-                        throw new TimeoutException("The script did not finish in time");
                 }
                 catch (Exception e)
                 {
@@ -107,32 +104,37 @@ namespace FishieVsNORSAZA.Tests
     /// <summary>Virtual SDL game controllers, in the SDL library that MonoGame loads.</summary>
     static class Pad
     {
-        public const int A = 0, B = 1, X = 2, LeftTriggerAxis = 4;
+        public const int A = 0, B = 1;
         static readonly List<IntPtr> joysticks = new List<IntPtr>();
 
         public static bool Attach(int count)
         {
-            joysticks.Clear();
+            // SDL lists the newest virtual device first, and MonoGame numbers the pads in that order.
             for (int i = 0; i < count; i++)
-                joysticks.Add(SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0)));
+                joysticks.Insert(0, SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0)));
             return true;
         }
 
-        /// <summary>A press the game sees for a frame or more, then the release.</summary>
-        public static Func<bool> Tap(int pad, int button)
+        public static Func<bool> Tap(int pad, int button) => Press(down => SDL_JoystickSetVirtualButton(joysticks[pad], button, (byte)(down ? 1 : 0)));
+
+        public static Func<bool> PullLeftTrigger(int pad) => Press(down => SDL_JoystickSetVirtualAxis(joysticks[pad], 4, (short)(down ? 32767 : 0)));
+
+        /// <summary>
+        /// A press, then the release. The game reads the pads once a tick, and a slow tick runs
+        /// several updates, so each lasts a tenth of a second rather than some updates.
+        /// </summary>
+        static Func<bool> Press(Action<bool> set)
         {
-            int frame = 0;
+            DateTime start = DateTime.MinValue;
             return () =>
             {
-                frame++;
-                Button(pad, button, frame < 3);
-                return frame >= 5;
+                if (start == DateTime.MinValue)
+                    start = DateTime.Now;
+                double seconds = (DateTime.Now - start).TotalSeconds;
+                set(seconds < 0.1);
+                return seconds >= 0.2;
             };
         }
-
-        public static void Button(int pad, int button, bool down) => SDL_JoystickSetVirtualButton(joysticks[pad], button, (byte)(down ? 1 : 0));
-
-        public static void Axis(int pad, int axis, short value) => SDL_JoystickSetVirtualAxis(joysticks[pad], axis, value);
 
         [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
         [DllImport("libSDL2-2.0.so.0")] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
