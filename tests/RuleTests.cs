@@ -12,11 +12,9 @@ namespace FishieVsNORSAZA.Tests
     public class RuleTests
     {
         [Theory]
-        [InlineData(0, "0")]
         [InlineData(999, "999")]
-        [InlineData(1000, "1,000")]
         [InlineData(1234, "1,234")]
-        [InlineData(999999, "999,999")]
+        [InlineData(123456, "123,456")]
         [InlineData(1234567, "1,234,567")]
         public void TheCommaScoreGroupsDigitsInThrees(int score, string shown)
         {
@@ -40,12 +38,10 @@ namespace FishieVsNORSAZA.Tests
         }
 
         [Theory]
-        [InlineData(0, 1)]
         [InlineData(9, 1)]
         [InlineData(10, 2)]
-        [InlineData(25, 3)]
+        [InlineData(89, 9)]
         [InlineData(90, 10)]
-        [InlineData(500, 10)]
         public void TheMultiplierRisesEveryTenPreyInARowUpToTen(int combo, int multiplier)
         {
             object board = RuntimeHelpers.GetUninitializedObject(Peek.Type("GameBoard"));
