@@ -24,7 +24,7 @@ namespace FishieVsNORSAZA
             /// SetDefaultPointSize.
             /// </summary>
             public static PCFont loadFont(string fileName) {
-                StreamReader reader = new StreamReader(TitleContainer.OpenStream("Content\\" + fileName + ".txt"));
+                using StreamReader reader = new StreamReader(TitleContainer.OpenStream("Content\\" + fileName + ".txt"));
                 string fileContents = reader.ReadToEnd();
                 int seekLoc = 0;
                 PCFont pcFont = new PCFont();

@@ -251,10 +251,8 @@ namespace FishieVsNORSAZA
 						angle2 -= math.pi * 2f * 0.75f / 10f;
 						lineX += math.sin(angle2) * 25f;
 						lineY += math.cos(angle2) * 25f;
-
-
-						pf(300f, 550f, math.pi * 0.5f + math.pi * (random.getFloat() < 0.5f ? 1 : 0));
 					}
+					pf(300f, 550f, math.pi * 0.5f + math.pi * (random.getFloat() < 0.5f ? 1 : 0));
 				}
 				else
 				{

@@ -27,6 +27,8 @@ namespace FishieVsNORSAZA
                 pause();
                 return;
             }
+            if(key==-1)
+                return;
 
             if(!playersActive[key] && allowSpawn)
                 spawnPlayer(key);

@@ -444,11 +444,11 @@ namespace FishieVsNORSAZA
 				{
 					if (storageDevice != null && storageDevice.IsConnected)
 					{
-						var container = storageDevice.OpenContainer("FSTMSaveData");
+						using var container = storageDevice.OpenContainer("FSTMSaveData");
 						string filePath = System.IO.Path.Combine(container.Path, "highscore.xml");
 						if (System.IO.File.Exists(filePath))
 						{
-							System.IO.FileStream stream = System.IO.File.Open(filePath, System.IO.FileMode.Open);
+							using System.IO.FileStream stream = System.IO.File.Open(filePath, System.IO.FileMode.Open);
 							// The file holds a single XML-serialised Int32, so the save side must
 							// write the same type.
 							System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Int32));

@@ -64,12 +64,12 @@ namespace FishieVsNORSAZA
 				{
 				    if (storageDevice != null && storageDevice.IsConnected)
 				    {
-					   StorageContainer container = storageDevice.OpenContainer("FSTMSaveData");
+					   using StorageContainer container = storageDevice.OpenContainer("FSTMSaveData");
 
 					   string filename = Path.Combine(container.Path, "highscore.xml");
 
 					   // Create the file, replacing any previous one
-					   FileStream stream = File.Open(filename, FileMode.Create);
+					   using FileStream stream = File.Open(filename, FileMode.Create);
 
 					   // Convert the object to XML data and put it in the stream
 					   XmlSerializer serializer = new XmlSerializer(typeof(int));

@@ -714,7 +714,7 @@ namespace FishieVsNORSAZA
                         asdb = ((1 - asub) * (40)) - 10; ;
                     }
                     float otherK = (1 - pow((asub % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f);
-                    PC.drawImageRotF(0, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherHeight * 2 + asdb - 50, 125 - teacherHeight + otherK, asdb * -0.02f);
+                    PC.drawImageRotF(0, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherWidth * 2 + asdb - 50, 125 - teacherHeight + otherK, asdb * -0.02f);
                     
                 }
 
@@ -765,7 +765,7 @@ namespace FishieVsNORSAZA
                         asub = alphaSubset(0f, 0.25f, asub * 2 % 1);
                         otherJ = (1 - pow(asub * 2 - 1, 2)) * (-12.5f);
                         PC.drawImageF(0, titleImage, (300 + titleImageWidth + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeight + otherJ);
-                        PC.drawImageF(1, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeightNorsaza + otherJ);
+                        PC.drawImageF(1, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidthNorsaza * 2 - 50, 300 - titleImageHeightNorsaza + otherJ);
                     }
 
                 }

@@ -870,7 +870,7 @@ namespace FishieVsNORSAZA
 
             public override void keyUp(int key)
             {
-                if (state == STATE_PLAYING)
+                if (state == STATE_PLAYING || (state == STATE_INACTIVE && !demo))
                 {
                     foreach (var playerFishie in playerFishies)
                     {

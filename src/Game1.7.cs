@@ -126,11 +126,12 @@ namespace FishieVsNORSAZA
 					{
 						// Ease-out on t in 0..1: at stateTime 50, t is 0.5 and becomes 0.75, so
 						// the fish sits three quarters of the way from the revive point to its
-						// current place.
+						// place on the path, read with a zero delta so the path time holds.
 						float t = stateTime / 100f;
 						t = 1f - (1f - t) * (1f - t);
-						positionx = t * positionx + (1f - t) * this.revivex;
-						positiony = t * positiony + (1f - t) * this.revivey;
+						Vector2 pos = movementProvider.update(0f);
+						positionx = t * pos.X + (1f - t) * this.revivex;
+						positiony = t * pos.Y + (1f - t) * this.revivey;
 					}
 					
 					// While held by a consumer the fish slides toward it; f falls from 1 to 0 over
@@ -1059,6 +1060,7 @@ namespace FishieVsNORSAZA
 			
 			public override Vector2 update(float delta)
 			{
+				this.time += delta;
 				a += delta * f;
 				return new Vector2(x + (float)math.sin(a) * rx, y + (float)math.cos(a) * ry);
 			}

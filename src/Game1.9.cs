@@ -360,6 +360,7 @@ namespace FishieVsNORSAZA
 						// Rotation is about the image centre. The position is moved by half the
 						// image size to cancel out the centred origin, so x and y still mark the
 						// top-left corner of the unrotated image.
+						case DrawCommand.COMMAND.DRAWIMAGEROT:
 						case DrawCommand.COMMAND.DRAWIMAGEROTF:
 
 							// The angle is negated in place on the stored command, so the sign

@@ -220,13 +220,13 @@ namespace FishieVsNORSAZA {
             Vector3 col = getColourFromHue(playerHues[playerIndex]);
             float alpha = 127;
 
-            // Indexes 0-31 whose last decimal digit is 4 or 5 get alpha 255. Last digits 6-9 get
-            // 63 in the next check. All others below 32 keep 127.
-            if (playerIndex < 8 * 4 && (playerIndex % 10 >= 4) && (playerIndex % 10 < 6)) {
+            // In each block of eight below 32, places 4 and 5 get alpha 255 and places 6 and 7 get
+            // 63 in the next check, so the two pairs that share a hue differ. The rest keep 127.
+            if (playerIndex < 8 * 4 && (playerIndex % 8 >= 4) && (playerIndex % 8 < 6)) {
                 alpha = 255;
             }
 
-            if (playerIndex < 8 * 4 && (playerIndex % 10 >= 6)) {
+            if (playerIndex < 8 * 4 && (playerIndex % 8 >= 6)) {
                 alpha = 63;
             }
 

@@ -482,7 +482,7 @@ namespace FishieVsNORSAZA
                for (int i = 0; i < 70; i++)
                {
                   esas(300 + math.sin(sa) * 280, 300 + math.cos(sa) * 230, 0.0f, sa, ca(soilColour, white, random.getFloat() * 0.25f));
-                  sa += math.pi * 2 / 50;
+                  sa += math.pi * 2 / 70;
                }
 
                pf(300, 300, random.getFloat() * math.pi * 2);

@@ -127,10 +127,12 @@ namespace FishieVsNORSAZA.Tests
                 yield return Pad.Tap(0, Pad.A);
                 yield return () => (int)Peek.Get(Peek.Board("LevelIntroBoard"), "state") == 4;
                 Assert.Equal(3, ((string[])Peek.Get(RealBoard, "instructions")).Length);
-                yield return Pad.Tap(0, Pad.A);
+                yield return Pad.Tap(2, Pad.B);
                 yield return () => (int)Peek.Get(RealBoard, "state") == 1;
                 var players = List(RealBoard, "playerFishies").Cast<object>().Select(f => (int)Peek.Get(f, "playerNum"));
                 Assert.Equal(new[] { 0, 17, 32 }, players.OrderBy(p => p));
+                // The A released before play began is up for its fish too.
+                Assert.DoesNotContain(true, List(RealBoard, "playerFishies").Cast<object>().Select(f => (bool)Peek.Get(f, "button")));
             }
         }
 

@@ -37,6 +37,14 @@ namespace FishieVsNORSAZA.Tests
             }
         }
 
+        [Fact]
+        public void ThePauseRequestIsNoPlayersKey()
+        {
+            Game1.initPlayers();
+            Game1.keydown(-1);
+            Assert.DoesNotContain(true, (List<bool>)Peek.Get(null, "playersConfirmedActive"));
+        }
+
         [Theory]
         [InlineData(9, 1)]
         [InlineData(10, 2)]
@@ -47,6 +55,26 @@ namespace FishieVsNORSAZA.Tests
             object board = RuntimeHelpers.GetUninitializedObject(Peek.Type("GameBoard"));
             Peek.Set(board, "foodComboCount", combo);
             Assert.Equal(multiplier, Peek.Call(board, "getMultiplier"));
+        }
+
+        [Fact]
+        public void ARevivedFishEasesFromTheRevivePointOntoItsPath()
+        {
+            Assert.True(GameHost.Play(Revive).finished);
+
+            static IEnumerable<Func<bool>> Revive()
+            {
+                // A path that holds still at (300, 400); the fish revives at (0, 0).
+                object path = Activator.CreateInstance(Peek.Type("CentredEllipsis"), 300f, 300f, 100f, 100f, 0f, 0f);
+                object fish = Activator.CreateInstance(Peek.Type("GameBoard").GetNestedType("Fishie"), path, false, Vector3.One, 0, 0, 0);
+                Peek.Call(fish, "revive", 0f, 0f);
+                Peek.Call(fish, "update", 25f);
+                Peek.Call(fish, "update", 25f);
+                // Halfway through the revive the fish is three quarters of the way onto its path.
+                Assert.Equal(225f, (float)Peek.Get(fish, "positionx"), 3);
+                Assert.Equal(300f, (float)Peek.Get(fish, "positiony"), 3);
+                yield break;
+            }
         }
 
         [Fact]
