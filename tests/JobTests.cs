@@ -131,7 +131,8 @@ namespace FishieVsNORSAZA.Tests
                 yield return () => (int)Peek.Get(RealBoard, "state") == 1;
                 var players = List(RealBoard, "playerFishies").Cast<object>().Select(f => (int)Peek.Get(f, "playerNum"));
                 Assert.Equal(new[] { 0, 17, 32 }, players.OrderBy(p => p));
-                // The A released before play began is up for its fish too.
+                // Play started with pad 2's B, so pad 0's A, pressed and let go on the intro page,
+                // has reached its fish as let go.
                 Assert.DoesNotContain(true, List(RealBoard, "playerFishies").Cast<object>().Select(f => (bool)Peek.Get(f, "button")));
             }
         }
