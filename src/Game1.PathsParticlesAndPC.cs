@@ -20,7 +20,7 @@ namespace FishieVsNORSAZA
                 // Frame index mixes elapsed time with a per-instance offset so instances animate
                 // out of step; the offset is scaled by the food frame count but wrapped by the
                 // nasty frame count.
-                return Game1.CentredEllipsis.norsazaFramesNasty[(int)(this.time * 0.05f + this.frameOffset * (float)CentredEllipsis.norsazaFramesFood.Count) % CentredEllipsis.norsazaFramesNasty.Count];
+                return Game1.CentredEllipsis.norsazaFramesNasty[(int)(this.time * 0.05f + this.frameOffset * CentredEllipsis.norsazaFramesFood.Count) % CentredEllipsis.norsazaFramesNasty.Count];
             }
         }
 
@@ -37,7 +37,6 @@ namespace FishieVsNORSAZA
             public float time;
 
             public Bouncer(float x, float y, float dx, float dy, float r)
-                : base()
             {
                 this.x = x;
                 this.y = y;
@@ -83,14 +82,14 @@ namespace FishieVsNORSAZA
             {
                 // Indexes Bouncer's frame list but wraps by CentredEllipsis's count, so Bouncer's
                 // list must be at least as long as CentredEllipsis's to stay in range.
-                return Game1.Bouncer.norsazaFramesFood[(int)(this.time * 0.05f + this.frameOffset * (float)Game1.Bouncer.norsazaFramesFood.Count) % Game1.CentredEllipsis.norsazaFramesFood.Count];
+                return Game1.Bouncer.norsazaFramesFood[(int)(this.time * 0.05f + this.frameOffset * Game1.Bouncer.norsazaFramesFood.Count) % Game1.CentredEllipsis.norsazaFramesFood.Count];
             }
 
             public override Texture2D getNorsazaFrameNasty()
             {
                 // Indexes Bouncer's nasty frames but wraps by CentredEllipsis's nasty count, so
                 // both lists need matching lengths.
-                return Game1.Bouncer.norsazaFramesNasty[(int)(this.time * 0.05f + this.frameOffset * (float)Game1.Bouncer.norsazaFramesFood.Count) % Game1.CentredEllipsis.norsazaFramesNasty.Count];
+                return Game1.Bouncer.norsazaFramesNasty[(int)(this.time * 0.05f + this.frameOffset * Game1.Bouncer.norsazaFramesFood.Count) % Game1.CentredEllipsis.norsazaFramesNasty.Count];
             }
 
             public override bool norsazaRotateFood()
@@ -110,7 +109,6 @@ namespace FishieVsNORSAZA
             public static List<Texture2D> norsazaFramesNasty;
 
             public SitAndSpin(float x, float y, float f, float a)
-                : base()
             {
                 this.x = x;
                 this.y = y;
@@ -227,9 +225,9 @@ namespace FishieVsNORSAZA
                 // Moves along angle a across the board centre (300,300): age 0 puts it one image
                 // width before centre, age 0.5 at centre, age 1 one width past. The half width and
                 // half height are subtracted to centre the image.
-                float b = 300f + (this.age * 2f - 1f) * Game1.math.sin(this.a) * (float)Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - (float)Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 0.5f;
-                float c = 300f + (this.age * 2f - 1f) * Game1.math.cos(this.a) * (float)Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - (float)Game1.PCR.imageHeight(Game1.BonusDonkey.image) * 0.5f;
-                Game1.PC.drawImageRotF(1, Game1.BonusDonkey.image, b, c, this.a + Game1.math.pi * 0.5f);
+                float drawX = 300f + (this.age * 2f - 1f) * Game1.math.sin(this.a) * Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 0.5f;
+                float drawY = 300f + (this.age * 2f - 1f) * Game1.math.cos(this.a) * Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - Game1.PCR.imageHeight(Game1.BonusDonkey.image) * 0.5f;
+                Game1.PC.drawImageRotF(1, Game1.BonusDonkey.image, drawX, drawY, this.a + Game1.math.pi * 0.5f);
             }
         }
 
@@ -253,7 +251,7 @@ namespace FishieVsNORSAZA
                 this.b = 31;
                 // Picks one of six saturated colours; other channels stay at 31 so the additive
                 // glow is never fully black in them.
-                switch ((int)((float)6 * Game1.random.getFloat()))
+                switch ((int)(6 * Game1.random.getFloat()))
                 {
                     case 0:
                         this.r = 255;
@@ -300,35 +298,35 @@ namespace FishieVsNORSAZA
                 Game1.PC.setColourize(1, 1);
                 Game1.PC.drawmodeAdd(1);
                 Game1.PC.setColour(1, this.r, this.g, this.b, (int)(255f * (1f - this.age)));
-                for (int num = 0; num < this.subParticles.Count; num++)
+                for (int i = 0; i < this.subParticles.Count; i++)
                 {
-                    float num2 = this.x;
-                    float num3 = this.y;
+                    float px = this.x;
+                    float py = this.y;
                     // Ease-out spread: radius 300*(1-(1-age)^2), reaching 225 at age 0.5 and 300
                     // at age 1.
-                    float num4 = (1f - Game1.pow(1f - this.age, 2f)) * 300f;
+                    float spread = (1f - Game1.pow(1f - this.age, 2f)) * 300f;
                     // Sub-particles are dealt round-robin into +x, +y, -x, -y by index, so the 30
                     // pieces form a cross.
-                    if (num % 2 == 0)
+                    if (i % 2 == 0)
                     {
-                        if (num % 4 < 2)
+                        if (i % 4 < 2)
                         {
-                            num2 += this.subParticles[num] * num4;
+                            px += this.subParticles[i] * spread;
                         }
                         else
                         {
-                            num2 -= this.subParticles[num] * num4;
+                            px -= this.subParticles[i] * spread;
                         }
                     }
-                    else if (num % 4 < 2)
+                    else if (i % 4 < 2)
                     {
-                        num3 += this.subParticles[num] * num4;
+                        py += this.subParticles[i] * spread;
                     }
                     else
                     {
-                        num3 -= this.subParticles[num] * num4;
+                        py -= this.subParticles[i] * spread;
                     }
-                    Game1.PC.drawImageF(1, Game1.NastyDeath.image, num2 - (float)Game1.PCR.imageWidth(Game1.NastyDeath.image) * 0.5f, num3 - (float)Game1.PCR.imageHeight(Game1.NastyDeath.image) * 0.5f);
+                    Game1.PC.drawImageF(1, Game1.NastyDeath.image, px - Game1.PCR.imageWidth(Game1.NastyDeath.image) * 0.5f, py - Game1.PCR.imageHeight(Game1.NastyDeath.image) * 0.5f);
                 }
             }
 
@@ -401,49 +399,49 @@ namespace FishieVsNORSAZA
                 Game1.PC.setColourize(0, 1);
                 Game1.PC.drawmodeNormal(0);
                 Game1.PC.setColour(0, 255, 255, 255, (int)(255f * (1f - this.age)));
-                for (int num2 = 0; num2 < this.subParticles.Count; num2++)
+                for (int i = 0; i < this.subParticles.Count; i++)
                 {
-                    float num3 = this.x;
-                    float num4 = this.y;
+                    float px = this.x;
+                    float py = this.y;
                     // Each piece starts at its own phase and its distance wraps at 300, giving a
                     // steady outward stream. Odd cases use 0.7 on both axes, about 1/sqrt(2), so
                     // diagonals travel the same distance as straight lines.
-                    float num5 = (this.subParticles[num2] + this.age) % 1f * 300f;
-                    switch (num2 % 8)
+                    float dist = (this.subParticles[i] + this.age) % 1f * 300f;
+                    switch (i % 8)
                     {
                         case 0:
-                            num3 += num5;
+                            px += dist;
                             break;
                         case 1:
-                            num3 += num5 * 0.7f;
-                            num4 += num5 * 0.7f;
+                            px += dist * 0.7f;
+                            py += dist * 0.7f;
                             break;
                         case 2:
-                            num4 += num5;
+                            py += dist;
                             break;
                         case 3:
-                            num3 -= num5 * 0.7f;
-                            num4 += num5 * 0.7f;
+                            px -= dist * 0.7f;
+                            py += dist * 0.7f;
                             break;
                         case 4:
-                            num3 -= num5;
+                            px -= dist;
                             break;
                         case 5:
-                            num3 -= num5 * 0.7f;
-                            num4 -= num5 * 0.7f;
+                            px -= dist * 0.7f;
+                            py -= dist * 0.7f;
                             break;
                         case 6:
-                            num4 -= num5;
+                            py -= dist;
                             break;
                         default:
-                            num3 += num5 * 0.7f;
-                            num4 -= num5 * 0.7f;
+                            px += dist * 0.7f;
+                            py -= dist * 0.7f;
                             break;
                     }
                     // Size is re-randomised every draw call, 20..40 radius, so the pieces flicker.
-                    float num6 = 20f + Game1.random.getFloat() * 20f;
-                    Game1.PC.drawImageScaled(1, Game1.NastyDeath.image, num3 - num6, num4 - num6, num6 * 2f, num6 * 2f);
-                    Game1.PC.drawImageScaled(0, Game1.GameBoard.splashImage, num3 - num6, num4 - num6, num6 * 2f, num6 * 2f);
+                    float size = 20f + Game1.random.getFloat() * 20f;
+                    Game1.PC.drawImageScaled(1, Game1.NastyDeath.image, px - size, py - size, size * 2f, size * 2f);
+                    Game1.PC.drawImageScaled(0, Game1.GameBoard.splashImage, px - size, py - size, size * 2f, size * 2f);
                 }
             }
 
@@ -507,12 +505,12 @@ namespace FishieVsNORSAZA
                 this.a = this.time / this.lifeSpan;
                 if (this.shake > 0f)
                 {
-                    float num = Game1.random.getFloat() * Game1.math.pi * 2f;
+                    float dir = Game1.random.getFloat() * Game1.math.pi * 2f;
                     // Shake amplitude shrinks linearly to zero over the life; the offset is
                     // recomputed each update and is not accumulated.
-                    float num2 = Game1.random.getFloat() * this.shake * (1f - this.a);
-                    this.shakex = Game1.math.sin(num) * num2;
-                    this.shakey = Game1.math.cos(num) * num2;
+                    float amount = Game1.random.getFloat() * this.shake * (1f - this.a);
+                    this.shakex = Game1.math.sin(dir) * amount;
+                    this.shakey = Game1.math.cos(dir) * amount;
                 }
                 this.x += this.dx * delta;
                 this.y += this.dy * delta;
@@ -529,8 +527,8 @@ namespace FishieVsNORSAZA
                 // Alpha falls with the square of remaining life, so it is 64 at half life.
                 Game1.PC.setColour(this.target, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, (int)((1f - this.a) * (1f - this.a) * 255f));
                 // Size is interpolated linearly from startSize to endSize over the lifespan.
-                float num = this.a * this.endSize + (1f - this.a) * this.startSize;
-                Game1.PC.drawImageScaled(this.target, this.image, this.x - num * 0.5f + this.shakex, this.y - num * 0.5f + this.shakey, num, num);
+                float size = this.a * this.endSize + (1f - this.a) * this.startSize;
+                Game1.PC.drawImageScaled(this.target, this.image, this.x - size * 0.5f + this.shakex, this.y - size * 0.5f + this.shakey, size, size);
                 Game1.PC.drawmodeNormal(this.target);
                 Game1.PC.setColourize(this.target, 0);
             }
@@ -542,11 +540,11 @@ namespace FishieVsNORSAZA
                     return;
                 }
                 Game1.PC.setColourize(this.target, 1);
-                Game1.PC.setColour(this.target, byte.MaxValue, byte.MaxValue, byte.MaxValue, (int)((1f - this.a) * (1f - this.a) * 255f));
-                float num = this.a * this.endSize + (1f - this.a) * this.startSize;
-                float num2 = Game1.shadowPos(this.x, this.height);
-                float num3 = Game1.shadowPos(this.y, this.height);
-                Game1.PC.drawImageScaled(this.target, this.shadow, num2 - num * 0.5f + this.shakex, num3 - num * 0.5f + this.shakey, num, num);
+                Game1.PC.setColour(this.target, 255, 255, 255, (int)((1f - this.a) * (1f - this.a) * 255f));
+                float size = this.a * this.endSize + (1f - this.a) * this.startSize;
+                float sx = Game1.shadowPos(this.x, this.height);
+                float sy = Game1.shadowPos(this.y, this.height);
+                Game1.PC.drawImageScaled(this.target, this.shadow, sx - size * 0.5f + this.shakex, sy - size * 0.5f + this.shakey, size, size);
                 Game1.PC.setColourize(this.target, 0);
             }
         }
@@ -592,17 +590,17 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                for (int num = 0; num < 5; num++)
+                for (int i = 0; i < 5; i++)
                 {
                     // Radius follows sin(sqrt(a)*pi), growing fast and closing back to 0 at end of
                     // life; each of five blobs is randomly scaled each frame to make a ragged
                     // stencil edge.
-                    float num2 = this.maxRad * Game1.math.sin(Game1.pow(this.a, 0.5f) * Game1.math.pi) * Game1.random.getFloat();
-                    float num3 = Game1.random.getFloat() * num2 * 0.5f;
-                    float num4 = num2 - num3;
-                    float num5 = Game1.random.getFloat() * Game1.math.pi * 2f;
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x + Game1.math.sin(num5) * num3 - num4, this.y + Game1.math.cos(num5) * num3 - num4, num4 * 2f, num4 * 2f);
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x - num2, this.y - num2, num2 * 2f, num2 * 2f);
+                    float outer = this.maxRad * Game1.math.sin(Game1.pow(this.a, 0.5f) * Game1.math.pi) * Game1.random.getFloat();
+                    float offset = Game1.random.getFloat() * outer * 0.5f;
+                    float inner = outer - offset;
+                    float dir = Game1.random.getFloat() * Game1.math.pi * 2f;
+                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x + Game1.math.sin(dir) * offset - inner, this.y + Game1.math.cos(dir) * offset - inner, inner * 2f, inner * 2f);
+                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x - outer, this.y - outer, outer * 2f, outer * 2f);
                 }
             }
         }
@@ -633,14 +631,14 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                for (int num = 0; num < 3; num++)
+                for (int i = 0; i < 3; i++)
                 {
                     // Centres range over -200..800, beyond the 600 board, so large circles also
                     // cover the edges.
-                    float num2 = Game1.random.getFloat() * 1000f - 200f;
-                    float num3 = Game1.random.getFloat() * 1000f - 200f;
-                    float num4 = 400f + Game1.random.getFloat() * 400f;
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, num2 - num4 * 0.5f, num3 - num4 * 0.5f, num4, num4);
+                    float x = Game1.random.getFloat() * 1000f - 200f;
+                    float y = Game1.random.getFloat() * 1000f - 200f;
+                    float size = 400f + Game1.random.getFloat() * 400f;
+                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, x - size * 0.5f, y - size * 0.5f, size, size);
                 }
             }
         }
@@ -700,18 +698,18 @@ namespace FishieVsNORSAZA
                 Game1.PC.drawmodeNormal(0);
                 Game1.PC.setColourize(0, 1);
                 Game1.PC.hueShift(0, 1);
-                Vector4 vector = Game1.playerColours[this.playerNum];
-                Game1.PC.setColour(0, (int)vector.X, (int)vector.Y, (int)vector.Z, (int)(255f - vector.W));
-                float num = 1f - Game1.alphaSubset(0f, 0.5f, this.a);
-                float num2 = this.x + (Game1.random.getFloat() * 2f - 1f) * 5f * num;
+                Vector4 colour = Game1.playerColours[this.playerNum];
+                Game1.PC.setColour(0, (int)colour.X, (int)colour.Y, (int)colour.Z, (int)(255f - colour.W));
+                float shake = 1f - Game1.alphaSubset(0f, 0.5f, this.a);
+                float drawX = this.x + (Game1.random.getFloat() * 2f - 1f) * 5f * shake;
                 // Drops after half its life: at a=0.5 the term is (-0.2)^2*650 = 26, at a=1 it is
                 // 650 units down.
-                float num3 = this.y + (Game1.random.getFloat() * 2f - 1f) * 5f * num + Game1.pow(Game1.alphaSubset(0.5f, 1f, this.a) * 1.2f - 0.2f, 2f) * 650f;
+                float drawY = this.y + (Game1.random.getFloat() * 2f - 1f) * 5f * shake + Game1.pow(Game1.alphaSubset(0.5f, 1f, this.a) * 1.2f - 0.2f, 2f) * 650f;
                 // Scales in over the first quarter of life with a cubic ease-out.
-                float num4 = 1f - Game1.pow(1f - Game1.alphaSubset(-0.25f, 0.25f, this.a), 3f);
-                float num5 = (float)Game1.PCR.imageWidth(this.image) * num4;
-                float num6 = (float)Game1.PCR.imageHeight(this.image) * num4;
-                Game1.PC.drawImageScaled(0, this.image, num2 - num5 * 0.5f, num3 - num6 * 0.5f, num5, num6);
+                float grow = 1f - Game1.pow(1f - Game1.alphaSubset(-0.25f, 0.25f, this.a), 3f);
+                float width = Game1.PCR.imageWidth(this.image) * grow;
+                float height = Game1.PCR.imageHeight(this.image) * grow;
+                Game1.PC.drawImageScaled(0, this.image, drawX - width * 0.5f, drawY - height * 0.5f, width, height);
                 Game1.PC.hueShift(0, 0);
                 Game1.PC.setColourize(0, 0);
             }
@@ -804,7 +802,7 @@ namespace FishieVsNORSAZA
                 this.drag = drag;
                 this.dragScale = 1f;
                 this.doHue = doHue;
-                this.radius = (float)Game1.PCR.imageWidth(image) * 0.5f;
+                this.radius = Game1.PCR.imageWidth(image) * 0.5f;
                 this.time = 0f;
             }
 
@@ -852,13 +850,13 @@ namespace FishieVsNORSAZA
                     return;
                 }
                 Game1.PC.setColourize(0, 1);
-                Game1.PC.setColour(0, byte.MaxValue, byte.MaxValue, byte.MaxValue, this.drawAlpha);
+                Game1.PC.setColour(0, 255, 255, 255, this.drawAlpha);
                 // A parabola in life fraction: 0 at start and end, 1 halfway, so the shadow's
                 // height peaks at maxHeight mid-life.
-                float num = 1f - ((2f * this.alpha - 1f) * (2f * this.alpha - 1f));
-                float num2 = Game1.shadowPos(this.x, this.height * (1f - num) + this.maxHeight * num);
-                float num3 = Game1.shadowPos(this.y, this.height * (1f - num) + this.maxHeight * num);
-                Game1.PC.drawImageRotF(0, this.shadow, num2 - this.radius, num3 - this.radius, this.a);
+                float lift = 1f - ((2f * this.alpha - 1f) * (2f * this.alpha - 1f));
+                float sx = Game1.shadowPos(this.x, this.height * (1f - lift) + this.maxHeight * lift);
+                float sy = Game1.shadowPos(this.y, this.height * (1f - lift) + this.maxHeight * lift);
+                Game1.PC.drawImageRotF(0, this.shadow, sx - this.radius, sy - this.radius, this.a);
                 Game1.PC.setColourize(0, 0);
             }
         }
@@ -907,11 +905,11 @@ namespace FishieVsNORSAZA
                 this.drag = drag;
                 this.dragScale = 1f;
                 this.doHue = doHue;
-                this.radius = (float)Game1.PCR.imageWidth(image) * 0.5f;
+                this.radius = Game1.PCR.imageWidth(image) * 0.5f;
                 // The flare image is optional; with none its radius is 0 and drawFlare returns
                 // early.
-                this.flareRadius = ((flareImage == null) ? 0f : ((float)Game1.PCR.imageWidth(flareImage) * 0.5f));
-                this.norsazaRadius = (float)Game1.PCR.imageWidth(norsazaImage) * 0.5f;
+                this.flareRadius = ((flareImage == null) ? 0f : (Game1.PCR.imageWidth(flareImage) * 0.5f));
+                this.norsazaRadius = Game1.PCR.imageWidth(norsazaImage) * 0.5f;
                 this.time = 0f;
             }
 
@@ -996,12 +994,11 @@ namespace FishieVsNORSAZA
             private static Game1.PC.DrawCommand getNextCommand(int type)
             {
                 Game1.PC.DrawCommand drawCommand = null;
-                int num = type;
-                if (num != 0)
+                if (type != 0)
                 {
-                    if (num != 1)
+                    if (type != 1)
                     {
-                        if (num == 2)
+                        if (type == 2)
                         {
                             if (Game1.PC.stencilCommandCounter >= Game1.PC.stencilCommands.Count)
                             {
@@ -1071,7 +1068,7 @@ namespace FishieVsNORSAZA
                 MediaPlayer.GetVisualizationData(Game1.PC.visualizationData);
                 // The previous frame's level is kept so this frame's level can be compared against
                 // it to detect a rise.
-                float num = Game1.PC.volume;
+                float lastVolume = Game1.PC.volume;
                 Game1.PC.volume = 0f;
                 // Guards the division below: with fewer than five bins the integer quotient is
                 // zero, volume stays 0 and no beat can be counted.
@@ -1084,16 +1081,16 @@ namespace FishieVsNORSAZA
                     {
                         Game1.PC.volume += Game1.PC.visualizationData.Frequencies[i];
                     }
-                    Game1.PC.volume /= (float)(Game1.PC.visualizationData.Frequencies.Count / 5);
+                    Game1.PC.volume /= (Game1.PC.visualizationData.Frequencies.Count / 5);
                 }
                 // A beat is counted only on the rising edge, the first frame the level goes up
                 // after a frame where it did not, so a run of rising frames adds one beat, not
                 // many.
-                if (!Game1.PC.onBeat && Game1.PC.volume > num)
+                if (!Game1.PC.onBeat && Game1.PC.volume > lastVolume)
                 {
                     Game1.PC.beatCount++;
                 }
-                Game1.PC.onBeat = (Game1.PC.volume > num);
+                Game1.PC.onBeat = (Game1.PC.volume > lastVolume);
                 // Cooldowns count down by delta and are clamped at zero; the pads vibrate while
                 // either cooldown is still positive.
                 Game1.PC.leftRumbleCooldown = Game1.max(Game1.PC.leftRumbleCooldown - delta, 0f);
@@ -1115,15 +1112,15 @@ namespace FishieVsNORSAZA
                 // The left motor also runs while worldShake is above 0.5 and the right while it is
                 // above 0.125, so a moderate shake drives only the right motor and a strong one
                 // drives both. Motors are fully on or off, never partial.
-                bool flag = Game1.PC.leftRumbleCooldown > 0f || Game1.worldShake > 0.5f;
-                bool flag2 = Game1.PC.rightRumbleCooldown > 0f || Game1.worldShake > 0.125f;
-                float num = (float)(flag ? 1 : 0);
-                float num2 = (float)(flag2 ? 1 : 0);
+                bool leftOn = Game1.PC.leftRumbleCooldown > 0f || Game1.worldShake > 0.5f;
+                bool rightOn = Game1.PC.rightRumbleCooldown > 0f || Game1.worldShake > 0.125f;
+                float left = leftOn ? 1f : 0f;
+                float right = rightOn ? 1f : 0f;
                 // Pads with no player are set to zero every frame, so a pad that loses its players
                 // stops vibrating on the next update.
                 if (Game1.padHasPlayers(PlayerIndex.One))
                 {
-                    GamePad.SetVibration(PlayerIndex.One, num, num2);
+                    GamePad.SetVibration(PlayerIndex.One, left, right);
                 }
                 else
                 {
@@ -1131,7 +1128,7 @@ namespace FishieVsNORSAZA
                 }
                 if (Game1.padHasPlayers(PlayerIndex.Two))
                 {
-                    GamePad.SetVibration(PlayerIndex.Two, num, num2);
+                    GamePad.SetVibration(PlayerIndex.Two, left, right);
                 }
                 else
                 {
@@ -1139,7 +1136,7 @@ namespace FishieVsNORSAZA
                 }
                 if (Game1.padHasPlayers(PlayerIndex.Three))
                 {
-                    GamePad.SetVibration(PlayerIndex.Three, num, num2);
+                    GamePad.SetVibration(PlayerIndex.Three, left, right);
                 }
                 else
                 {
@@ -1147,7 +1144,7 @@ namespace FishieVsNORSAZA
                 }
                 if (Game1.padHasPlayers(PlayerIndex.Four))
                 {
-                    GamePad.SetVibration(PlayerIndex.Four, num, num2);
+                    GamePad.SetVibration(PlayerIndex.Four, left, right);
                     return;
                 }
                 GamePad.SetVibration(PlayerIndex.Four, 0f, 0f);
