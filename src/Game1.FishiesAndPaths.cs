@@ -206,8 +206,8 @@ namespace FishieVsNORSAZA
 								PC.drawImageRotF(0, overlay, positionx - radius, positiony - radius, angle);
 							}
 			
-							Texture2D img2 = big ? movementProvider.getNorsazaFrameNasty() : movementProvider.getNorsazaFrameFood();
-							if (img2 != null)
+							Texture2D norsazaFrame = big ? movementProvider.getNorsazaFrameNasty() : movementProvider.getNorsazaFrameFood();
+							if (norsazaFrame != null)
 							{
 								// Big fish use the nasty rotation rule and small fish the food
 								// rule; when the provider says not to rotate, the frame is drawn
@@ -224,7 +224,7 @@ namespace FishieVsNORSAZA
 								{
 									PC.setColour(1, colour[0] / 4, colour[2] / 4, colour[1] / 4, 255);
 								}
-								PC.drawImageRotF(1, img2, positionx - img2.Width * 0.5f, positiony - img2.Height * 0.5f, norsazaAngle);
+								PC.drawImageRotF(1, norsazaFrame, positionx - norsazaFrame.Width * 0.5f, positiony - norsazaFrame.Height * 0.5f, norsazaAngle);
 								
 								if (big)
 								{
@@ -233,7 +233,7 @@ namespace FishieVsNORSAZA
 									float x = positionx + random.getFloat() * 20f - 10f;
 									float y = positiony + random.getFloat() * 20f - 10f;
 									PC.setColour(1, colour[0] / 2, colour[1] / 2, colour[2] / 2, 255);
-									PC.drawImageRotScaledF(1, img2, x - img2.Width * 1f, y - img2.Height * 1f, norsazaAngle, img2.Width * 2, img2.Height * 2);
+									PC.drawImageRotScaledF(1, norsazaFrame, x - norsazaFrame.Width * 1f, y - norsazaFrame.Height * 1f, norsazaAngle, norsazaFrame.Width * 2, norsazaFrame.Height * 2);
 								}
 							}
 						}

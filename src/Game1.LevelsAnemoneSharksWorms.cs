@@ -14,8 +14,8 @@ namespace FishieVsNORSAZA
                 board.targetBoardColour = cf(new XW.Vector3(0.2f, 0.2f, 0.2f));
                 board.targetBoardColourize = cf(new XW.Vector3(1, 1, 0.8f));
 
-                string[] title1 = { "Sore-foot Sands", "Watch your step!" };
-                zone(title1);
+                string[] zones = { "Sore-foot Sands", "Watch your step!" };
+                zone(zones);
 
                 tune("main");
 
@@ -285,15 +285,15 @@ namespace FishieVsNORSAZA
                 board.targetBoardColour = cf(black);
                 board.targetBoardColourize = cf(new XW.Vector3(1, 0, 0));
 
-                string[] title1 = { "White Pointer Bay", "Bring a bigger boat!" };
-                zone(title1);
+                string[] zones = { "White Pointer Bay", "Bring a bigger boat!" };
+                zone(zones);
 
                 tune("main");
 
                 // Flat list of triples: x offset, y offset, flag. A flag of 1 gives white and
                 // anything else half grey. The loops step by 3 and read i + 2, so the length must
                 // stay a multiple of 3 (now 42, i.e. 14 triples).
-                int[] c1 = new int[] { 65, 0, 0, 50, -10, 0, 50, 10, 1, 30, -12, 0, 30, 12, 1, 10, -12, 0, 10, 12, 1, -10, -10, 0, -10, 10, 1, -35, 0, 0, -55, -10, 0, -55, 10, 0, -75, -20, 0, -5, -25, 0 };
+                int[] sharkPoints = new int[] { 65, 0, 0, 50, -10, 0, 50, 10, 1, 30, -12, 0, 30, 12, 1, 10, -12, 0, 10, 12, 1, -10, -10, 0, -10, 10, 1, -35, 0, 0, -55, -10, 0, -55, 10, 0, -75, -20, 0, -5, -25, 0 };
 
                 if(currentLevel == 0)
                 {
@@ -368,18 +368,18 @@ namespace FishieVsNORSAZA
                     }
 
                     // Count() comes from System.Linq.
-                    for (int i = 0; i < c1.Count(); i += 3)
+                    for (int i = 0; i < sharkPoints.Count(); i += 3)
                     {
 
                         XW.Vector3 c;
-                        if (c1[i + 2] == 1)
+                        if (sharkPoints[i + 2] == 1)
                             c = white;
                         else
                             c = cl(white, black, 0.5f);
 
-                        ece(300 + c1[i + 0], c1[i + 1], 300, 300, 0.0075f, math.pi * 0.35f, c);
+                        ece(300 + sharkPoints[i + 0], sharkPoints[i + 1], 300, 300, 0.0075f, math.pi * 0.35f, c);
                         // Second copy has x mirrored about 300 and y shifted by 600.
-                        ece(300 - c1[i + 0], 600 + c1[i + 1], 300, 300, 0.0075f, math.pi * 0.35f, c);
+                        ece(300 - sharkPoints[i + 0], 600 + sharkPoints[i + 1], 300, 300, 0.0075f, math.pi * 0.35f, c);
                     }
 
                     pf(300, 550, math.pi);
@@ -401,21 +401,21 @@ namespace FishieVsNORSAZA
                         fce(300, 300, d, 150, (1 - i % 2 * 2) * 0.015f, (1 - i % 2 * 2) * random.getFloat() * math.pi * 0.25f, c, i);
                     }
 
-                    for (int i = 0; i < c1.Count(); i += 3)
+                    for (int i = 0; i < sharkPoints.Count(); i += 3)
                     {
 
                         XW.Vector3 c;
-                        if (c1[i + 2] == 1)
+                        if (sharkPoints[i + 2] == 1)
                             c = white;
                         else
                             c = cl(white, black, 0.5f);
 
                         // Four copies: two at y 150, two mirrored at y 450, and each pair repeated
                         // half a turn apart.
-                        ece(300 + c1[i + 0], 150 + c1[i + 1], 300, 300, 0.0075f, -math.pi * 0.125f, c);
-                        ece(300 - c1[i + 0], 450 + c1[i + 1], 300, 300, 0.0075f, -math.pi * 0.625f, c);
-                        ece(300 + c1[i + 0], 150 + c1[i + 1], 300, 300, 0.0075f, math.pi - math.pi * 0.125f, c);
-                        ece(300 - c1[i + 0], 450 + c1[i + 1], 300, 300, 0.0075f, math.pi - math.pi * 0.625f, c);
+                        ece(300 + sharkPoints[i + 0], 150 + sharkPoints[i + 1], 300, 300, 0.0075f, -math.pi * 0.125f, c);
+                        ece(300 - sharkPoints[i + 0], 450 + sharkPoints[i + 1], 300, 300, 0.0075f, -math.pi * 0.625f, c);
+                        ece(300 + sharkPoints[i + 0], 150 + sharkPoints[i + 1], 300, 300, 0.0075f, math.pi - math.pi * 0.125f, c);
+                        ece(300 - sharkPoints[i + 0], 450 + sharkPoints[i + 1], 300, 300, 0.0075f, math.pi - math.pi * 0.625f, c);
                     }
 
                     pf(300, 550, math.pi);
@@ -490,8 +490,8 @@ namespace FishieVsNORSAZA
                 board.targetBoardColour = cf(new XW.Vector3(0.1f, 0, 0));
                 board.targetBoardColourize = cf(new XW.Vector3(0.3f, 0.3f, 0.3f));
 
-                string[] title1 = { "Wrigglesworth Farm", "Worms $2 a kilo" };
-                zone(title1);
+                string[] zones = { "Wrigglesworth Farm", "Worms $2 a kilo" };
+                zone(zones);
 
                 tune("main");
 

@@ -28,7 +28,7 @@ namespace FishieVsNORSAZA
 				board.targetBoardColourize = cf(new Vector3(0.6f, 0.8f, 1f));
 				zone(new string[]{"Angler's Reef", "Fishing contest today!"});
 				tune("main");
-				Vector3 lightBlue = new Vector3(1f, 0.7f, 0.7f);
+				Vector3 pink = new Vector3(1f, 0.7f, 0.7f);
 				if(currentLevel == 0)
 				{
 					title(new string[]{"Hmm..."});
@@ -49,7 +49,7 @@ namespace FishieVsNORSAZA
 						float tX = x;
 						float tY = y;
 						float tA = angle;
-						fsas(x, y, 0f, angle, lightBlue, i);
+						fsas(x, y, 0f, angle, pink, i);
 						// The head grows forward from the start point in steps of 17 units, and
 						// its turn rate drifts at each step. The loop below grows the tail
 						// backward from the same point, so the first piece ends up in the middle
@@ -62,7 +62,7 @@ namespace FishieVsNORSAZA
 							y += math.cos(angle) * 17f;
 							// The last argument is 0.3 for j = 0 and 0 for j = 1, so the segments
 							// alternate in shade.
-							fsas(x, y, 0f, angle, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fsas(x, y, 0f, angle, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 						for(int j = 0; j < 2; j++)
 						{
@@ -70,7 +70,7 @@ namespace FishieVsNORSAZA
 							tA -= a;
 							tX -= math.sin(tA) * 17f;
 							tY -= math.cos(tA) * 17f;
-							fsas(tX, tY, 0f, tA, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fsas(tX, tY, 0f, tA, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 					}
 					// The start angle is π/2 or 3π/2 with even odds.
@@ -97,14 +97,14 @@ namespace FishieVsNORSAZA
 						float tX = x;
 						float tY = y;
 						float tA = angle;
-						fb(x, y, z, w, lightBlue, i);
+						fb(x, y, z, w, pink, i);
 						for(int j = 0; j < 2; j++)
 						{
 							da += (random.getFloat() - 0.5f) * 0.2f;
 							angle += da;
 							x += math.sin(angle) * 17f;
 							y += math.cos(angle) * 17f;
-							fb(x, y, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(x, y, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 						for(int j = 0; j < 2; j++)
 						{
@@ -112,7 +112,7 @@ namespace FishieVsNORSAZA
 							tA -= a;
 							tX -= math.sin(tA) * 17f;
 							tY -= math.cos(tA) * 17f;
-							fb(tX, tY, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(tX, tY, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 					}
 					pf(300f, 550f, math.pi * 0.5f + math.pi * (random.getFloat() < 0.5f ? 1 : 0));
@@ -141,14 +141,14 @@ namespace FishieVsNORSAZA
 							float tX = x;
 							float tY = y;
 							float tA = angle;
-							fb(x, y, z, w, lightBlue, i);
+							fb(x, y, z, w, pink, i);
 							for(int j = 0; j < 2; j++)
 							{
 								da += (random.getFloat() - 0.5f) * 0.2f;
 								angle += da;
 								x += math.sin(angle) * 17f;
 								y += math.cos(angle) * 17f;
-								fb(x, y, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+								fb(x, y, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 							}
 							for(int j = 0; j < 2; j++)
 							{
@@ -156,7 +156,7 @@ namespace FishieVsNORSAZA
 								tA -= a;
 								tX -= math.sin(tA) * 17f;
 								tY -= math.cos(tA) * 17f;
-								fb(tX, tY, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+								fb(tX, tY, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 							}
 						}
 					}
@@ -207,14 +207,14 @@ namespace FishieVsNORSAZA
 						float tX = x;
 						float tY = y;
 						float tA = angle;
-						fb(x, y, z, w, lightBlue, i);
+						fb(x, y, z, w, pink, i);
 						for(int j = 0; j < 2; j++)
 						{
 							da += (random.getFloat() - 0.5f) * 0.2f;
 							angle += da;
 							x += math.sin(angle) * 17f;
 							y += math.cos(angle) * 17f;
-							fb(x, y, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(x, y, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 						for(int j = 0; j < 2; j++)
 						{
@@ -222,7 +222,7 @@ namespace FishieVsNORSAZA
 							tA -= a;
 							tX -= math.sin(tA) * 17f;
 							tY -= math.cos(tA) * 17f;
-							fb(tX, tY, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(tX, tY, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 					}
 					float lineX = 300f;
@@ -273,14 +273,14 @@ namespace FishieVsNORSAZA
 						float tX = x;
 						float tY = y;
 						float tA = angle;
-						fb(x, y, z, w, lightBlue, i);
+						fb(x, y, z, w, pink, i);
 						for(int j = 0; j < 2; j++)
 						{
 							da += (random.getFloat() - 0.5f) * 0.2f;
 							angle += da;
 							x += math.sin(angle) * 17f;
 							y += math.cos(angle) * 17f;
-							fb(x, y, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(x, y, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 						for(int j = 0; j < 2; j++)
 						{
@@ -288,7 +288,7 @@ namespace FishieVsNORSAZA
 							tA -= a;
 							tX -= math.sin(tA) * 17f;
 							tY -= math.cos(tA) * 17f;
-							fb(tX, tY, z, w, ca(lightBlue, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
+							fb(tX, tY, z, w, ca(pink, new Vector3(-1f, -1f, -1f), 0.3f - j % 2 * 0.3f), i);
 						}
 					}
 					for(int i = 0; i < 3; i++)

@@ -39,19 +39,19 @@ namespace FishieVsNORSAZA
                     // A comma right after the closing quote means more characters follow. Anything
                     // else ends the list.
                     if (fileContents[seekLoc+3] == ',') {
-                        int qot = fileContents.IndexOf("'", seekLoc+3);
-                        int dqot = fileContents.IndexOf('"', seekLoc+3);
-                        if (qot != -1) {
-                            if (dqot != -1) {
+                        int quote = fileContents.IndexOf("'", seekLoc+3);
+                        int doubleQuote = fileContents.IndexOf('"', seekLoc+3);
+                        if (quote != -1) {
+                            if (doubleQuote != -1) {
                                 // Take whichever quote style comes first, so single- and
                                 // double-quoted entries can be mixed in one list.
-                                seekLoc = min(qot, dqot);
+                                seekLoc = min(quote, doubleQuote);
                             } else {
-                                seekLoc = qot;
+                                seekLoc = quote;
                             }
                         } else {
-                            if (dqot != -1) {
-                                seekLoc = dqot;
+                            if (doubleQuote != -1) {
+                                seekLoc = doubleQuote;
                             }
                         }
                     } else {
@@ -116,10 +116,10 @@ namespace FishieVsNORSAZA
                 string[] params5 = betterSplit(substring, delimiters);
                 // The space character is appended after all listed characters. Its rectangle stays
                 // all zero, so the wrap loop below never moves it.
-                PCFont.PCFontChar pcfs = new PCFont.PCFontChar();
-                pcfs.character = ' ';
-                pcfs.width = int.Parse(params5.Last<string>());
-                pcFont.chars.Add(pcfs);
+                PCFont.PCFontChar spaceChar = new PCFont.PCFontChar();
+                spaceChar.character = ' ';
+                spaceChar.width = int.Parse(params5.Last<string>());
+                pcFont.chars.Add(spaceChar);
                 seekLoc = endLoc;
                 seekLoc = fileContents.IndexOf("SetDefaultPointSize", seekLoc);
                 endLoc = fileContents.IndexOf(";", seekLoc);
@@ -152,11 +152,11 @@ namespace FishieVsNORSAZA
             /// </summary>
             static string[] betterSplit(string source, string[] delimiters) { //splits the string into chunks using the set of delimiters
                 string s = (string)source.Clone();
-                foreach (string delimeter in delimiters)
+                foreach (string delimiter in delimiters)
                 {
-                    if (delimeter != delimiters[0])
+                    if (delimiter != delimiters[0])
                     {
-                        s = s.Replace(delimeter, delimiters[0].Substring(0, 1));
+                        s = s.Replace(delimiter, delimiters[0].Substring(0, 1));
                     }
                 }
                 // Runs of separators collapse into one, so adjacent delimiters never produce empty

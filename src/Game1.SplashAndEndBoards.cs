@@ -24,11 +24,11 @@ namespace FishieVsNORSAZA
                 alpha = 0;
                 soundInstances = new List<SoundEffectInstance>();
                 // Eleven looping instances are panned evenly from -1 to 1 in steps of 0.2. Because
-                // i is a float that adds up rounding error, the loop count rests on the last step
+                // pan is a float that adds up rounding error, the loop count rests on the last step
                 // landing just under or just over 1.
-                for (float i = -1; i <= 1; i += 0.2f)
+                for (float pan = -1; pan <= 1; pan += 0.2f)
                 {
-			  soundInstances.Add(Game1.PC.playSoundInstance(Game1.PriretraSplashBoard.sound, 0.1f, 0, i, true));
+			  soundInstances.Add(Game1.PC.playSoundInstance(Game1.PriretraSplashBoard.sound, 0.1f, 0, pan, true));
                 }
 
 			 // The save runs in the constructor, so the file is written once, before the board is
@@ -158,8 +158,8 @@ namespace FishieVsNORSAZA
                 float t = time / 15 % 1;
                 // The drawn half-size grows from 300 to 500 over each cycle, so the image always
                 // starts at 600 and ends at 1000 pixels square around the centre point (300, 300).
-                float val = t * 200 + 300;
-                PC.drawImageScaled(1, img, 300 - val, 300 - val, val * 2, val * 2);
+                float halfSize = t * 200 + 300;
+                PC.drawImageScaled(1, img, 300 - halfSize, 300 - halfSize, halfSize * 2, halfSize * 2);
 
                 PC.setFont(0, baseFont);
                 PC.setFont(1, baseFontNorsaza);
@@ -184,11 +184,11 @@ namespace FishieVsNORSAZA
                         // The square's half-size swings slowly between 0 and up to 600 as
                         // sin(time*0.004) goes from -1 to 1, and it is redrawn at random sizes
                         // twice each frame.
-                        int sd = (int)(random.getFloat() * 300 * (math.sin(time * 0.004f) + 1));
+                        int squareHalfSize = (int)(random.getFloat() * 300 * (math.sin(time * 0.004f) + 1));
 
                         float x = math.sin(time * 0.01f) * 300 + 300;
                         float y = math.cos(time * 0.01523f) * 300 + 300;
-                        PC.fillRect(2, (int)x - sd, (int)y - sd, sd * 2, sd * 2);
+                        PC.fillRect(2, (int)x - squareHalfSize, (int)y - squareHalfSize, squareHalfSize * 2, squareHalfSize * 2);
                     }
 
                     // Keeps the world shaking at least a little for as long as this board is

@@ -29,17 +29,17 @@ namespace FishieVsNORSAZA
             {
                 stateTime += delta;
                 time += delta;
-                float newStateTime;
-                float newAlphaMultiplier;
+                float progress;
+                float ease;
 
                 if (state == STATE_STARTUP)
                 {
                     // Progress through the 100-unit entry animation, from 0 to 1. At 1 or more the
                     // board settles at its resting pose and switches to idle.
-                    newStateTime = (stateTime / 100);
+                    progress = (stateTime / 100);
                     // On reaching idle, the pose is set exactly rather than left to the last
                     // partial step. The demo may spawn and the title sound plays once.
-                    if (newStateTime >= 1)
+                    if (progress >= 1)
                     {
                         x = 300f;
                         y = 300f;
@@ -56,21 +56,21 @@ namespace FishieVsNORSAZA
                     {
                         // Quadratic ease-in. At t = 0.5 the factor is 0.25, so x is 0.25 * 300 +
                         // 0.75 * -imageWidth, still mostly off the left edge.
-                        newAlphaMultiplier = newStateTime * newStateTime;
-                        x = newAlphaMultiplier * 300f + (1 - newAlphaMultiplier) * -imageWidth;
+                        ease = progress * progress;
+                        x = ease * 300f + (1 - ease) * -imageWidth;
                         y = 300f;
                         // The spin factor starts at 2 and falls to 0. The Max keeps it from going
                         // negative.
-                        a = Math.Max((1 - newStateTime) * 2, 0);
+                        a = Math.Max((1 - progress) * 2, 0);
                         // The black cover fades as 1 - t^4. It stays nearly opaque early on: at t
                         // = 0.5 it is 0.9375.
-                        hideAlpha = 1 - (newStateTime * newStateTime * newStateTime * newStateTime);
+                        hideAlpha = 1 - (progress * progress * progress * progress);
                     }
                 }
                 else if (state == STATE_RESTART)
                 {
-                    newStateTime = (stateTime / 100);
-                    if (newStateTime >= 1)
+                    progress = (stateTime / 100);
+                    if (progress >= 1)
                     {
                         x = 300f;
                         y = 300f;
@@ -85,12 +85,12 @@ namespace FishieVsNORSAZA
                     }
                     else
                     {
-                        newAlphaMultiplier = newStateTime * newStateTime;
+                        ease = progress * progress;
                         // A restart slides in from past the right edge (600 + imageWidth) rather
                         // than from the left. hideAlpha is left untouched here.
-                        x = newAlphaMultiplier * 300f + (1 - newAlphaMultiplier) * (600 + imageWidth);
+                        x = ease * 300f + (1 - ease) * (600 + imageWidth);
                         y = 300f;
-                        a = (1 - newStateTime) * 2;
+                        a = (1 - progress) * 2;
                     }
                 }
                 else if (state == STATE_IDLE)
@@ -112,7 +112,7 @@ namespace FishieVsNORSAZA
                     }
 
                     // The demo round is restarted every 128 time units of idle.
-                    newStateTime = stateTime / 128;
+                    progress = stateTime / 128;
 
 
                     // The first idle update creates a demo round at once, so one is always playing
@@ -123,7 +123,7 @@ namespace FishieVsNORSAZA
                         demoBoard = new GameBoard(true); 
                         boards.Add(demoBoard);
                     }
-                    if (newStateTime >= 1)
+                    if (progress >= 1)
                     {
                         // The old demo board is asked to exit, not removed, so it can animate out
                         // while the new one starts.
@@ -141,8 +141,8 @@ namespace FishieVsNORSAZA
                 {
                     // The exit animation lasts 50 units. After it, the stored newBoard delegate
                     // runs and this board removes itself.
-                    newStateTime = (stateTime / 50);
-                    if (newStateTime >= 1)
+                    progress = (stateTime / 50);
+                    if (progress >= 1)
                     {
                         newBoard();
                         boards.Remove(this);
@@ -153,30 +153,30 @@ namespace FishieVsNORSAZA
                         // Blend of linear and quadratic easing that still reaches exactly 1 at t =
                         // 1. At t = 0.5 it gives 0.375. The board slides right from 300 to off the
                         // right edge.
-                        newAlphaMultiplier = newStateTime * 0.5f + (newStateTime * newStateTime * 0.5f);
-                        x = newAlphaMultiplier * (600 + imageWidth) + (1 - newAlphaMultiplier) * 300;
+                        ease = progress * 0.5f + (progress * progress * 0.5f);
+                        x = ease * (600 + imageWidth) + (1 - ease) * 300;
                         y = 300f;
-                        a = newStateTime;
+                        a = progress;
                     }
                 }
                 else if (state == STATE_SHUTDOWN)
                 {
                     // The shutdown animation lasts 50 units, then it asks the application to exit.
-                    newStateTime = (stateTime / 50);
-                    if (newStateTime >= 1)
+                    progress = (stateTime / 50);
+                    if (progress >= 1)
                     {
                         doAppExit = true;
                     }
                     else
                     {
-                        newAlphaMultiplier = newStateTime * 0.5f + (newStateTime * newStateTime * 0.5f);
+                        ease = progress * 0.5f + (progress * progress * 0.5f);
                         // On shutdown the board slides off to the left instead of the right.
-                        x = newAlphaMultiplier * -imageWidth + (1 - newAlphaMultiplier) * 300;
+                        x = ease * -imageWidth + (1 - ease) * 300;
                         y = 300f;
-                        a = newStateTime;
+                        a = progress;
                         // The cover fades in as 1 - (1 - t)^4. It is quick at first: at t = 0.5 it
                         // is already 0.9375.
-                        hideAlpha = 1 - pow(1 - newStateTime, 4);
+                        hideAlpha = 1 - pow(1 - progress, 4);
 
                     }
                 }
@@ -269,18 +269,18 @@ namespace FishieVsNORSAZA
                 PC.setColourize(1, 0);
 
                 PC.drawmodeNormal(1);
-                float newTime;
+                float phase;
                 // Draws three copies, each 0.5 time units apart, so the bouncing image leaves a
                 // short trail.
                 for (int i = -2; i <= 0; i++)
                 {
                     // One bounce cycle takes 60 time units, which is one full 2π sine period.
-                    newTime = (time + i * 0.5f) / 60 * math.pi * 2;
-                    PC.drawImageRotF(0, image, x - imageWidth, y - imageHeight - abs(math.sin(newTime) * 100.0f), a * 5 + math.sin(newTime) * 0.25f);
-                    PC.drawImageRotF(1, imageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(newTime) * 100.0f), a * 5 + math.sin(newTime) * 0.25f);
+                    phase = (time + i * 0.5f) / 60 * math.pi * 2;
+                    PC.drawImageRotF(0, image, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
+                    PC.drawImageRotF(1, imageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
                     // The overlay bounces and tilts at 75% of the base image's amplitude.
-                    PC.drawImageRotF(0, overlayImage, x - imageWidth, y - imageHeight - abs(math.sin(newTime) * 100.0f) * 0.75f, a * 5 + math.sin(newTime) * 0.25f * 0.75f);
-                    PC.drawImageRotF(1, overlayImageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(newTime) * 100.0f) * 0.75f, a * 5 + math.sin(newTime) * 0.25f * 0.75f);
+                    PC.drawImageRotF(0, overlayImage, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
+                    PC.drawImageRotF(1, overlayImageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
                 }
 
                 PC.setFont(0, baseFont);
@@ -480,17 +480,17 @@ namespace FishieVsNORSAZA
                 stateTime += delta;
                 if (state == STATE_ENTERING)
                 {
-                    float newStateTime;
+                    float enterTime;
                     if (showZone)
                     {
                         // Both card types enter over 75 scaled units.
-                        newStateTime = 75;
+                        enterTime = 75;
                     }
                     else
                     {
-                        newStateTime = 75;
+                        enterTime = 75;
                     }
-                    stateAlpha = stateTime / newStateTime;
+                    stateAlpha = stateTime / enterTime;
                     if (stateAlpha >= 1)
                     {
                         state = STATE_IDLE;
@@ -701,20 +701,20 @@ namespace FishieVsNORSAZA
                     PC.drawImageF(0, howToPlay, (300 + howToPlayWidth + 50) * overlayAlpha0 - howToPlayWidth * 2 - 50, 150 - howToPlayHeight);
 
 
-                    // 75-unit cycle. asdb is a triangle wave from -10 to +10, and otherK is a
-                    // parabolic hop that reaches -25 at the quarter points, twice per cycle.
-                    float asub = (time % 75.0f) / 75.0f;
-                    float asdb;
-                    if (asub < 0.50f)
+                    // 75-unit cycle. sway is a triangle wave from -10 to +10, and hop is a
+                    // parabola that reaches -25 at the quarter points, twice per cycle.
+                    float cycle = (time % 75.0f) / 75.0f;
+                    float sway;
+                    if (cycle < 0.50f)
                     {
-                        asdb = (asub * (40)) - 10;
+                        sway = (cycle * (40)) - 10;
                     }
                     else
                     {
-                        asdb = ((1 - asub) * (40)) - 10; ;
+                        sway = ((1 - cycle) * (40)) - 10; ;
                     }
-                    float otherK = (1 - pow((asub % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f);
-                    PC.drawImageRotF(0, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherWidth * 2 + asdb - 50, 125 - teacherHeight + otherK, asdb * -0.02f);
+                    float hop = (1 - pow((cycle % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f);
+                    PC.drawImageRotF(0, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherWidth * 2 + sway - 50, 125 - teacherHeight + hop, sway * -0.02f);
                     
                 }
 
@@ -746,26 +746,26 @@ namespace FishieVsNORSAZA
                     }
                     else
                     {
-                        float asub = (time % 75.0f) / 75.0f;
-                        float asdb;
-                        if (asub < 0.50f)
+                        float cycle = (time % 75.0f) / 75.0f;
+                        float sway;
+                        if (cycle < 0.50f)
                         {
-                            // The same sway as on the how-to-play page, but wider: asdb runs from
+                            // The same sway as on the how-to-play page, but wider: sway runs from
                             // -50 to +50 and the hop reaches -100.
-                            asdb = (asub * 200) - 50;
+                            sway = (cycle * 200) - 50;
                         }
                         else
                         {
-                            asdb = ((1 - asub) * 200) - 50;
+                            sway = ((1 - cycle) * 200) - 50;
                         }
-                        float otherJ = (1 - pow((asub % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f * 4);
-                        PC.drawImageRotF(0, illusImage, (300 + illusImageWidth + 50) * illusImageAlpha - illusImageWidth * 2 + asdb - 50, 250 - illusImageHeight + otherJ, asdb * -0.005f);
+                        float hop = (1 - pow((cycle % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f * 4);
+                        PC.drawImageRotF(0, illusImage, (300 + illusImageWidth + 50) * illusImageAlpha - illusImageWidth * 2 + sway - 50, 250 - illusImageHeight + hop, sway * -0.005f);
                         // Cuts a small bounce for the title out of the first quarter of each
                         // half-cycle.
-                        asub = alphaSubset(0f, 0.25f, asub * 2 % 1);
-                        otherJ = (1 - pow(asub * 2 - 1, 2)) * (-12.5f);
-                        PC.drawImageF(0, titleImage, (300 + titleImageWidth + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeight + otherJ);
-                        PC.drawImageF(1, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidthNorsaza * 2 - 50, 300 - titleImageHeightNorsaza + otherJ);
+                        cycle = alphaSubset(0f, 0.25f, cycle * 2 % 1);
+                        hop = (1 - pow(cycle * 2 - 1, 2)) * (-12.5f);
+                        PC.drawImageF(0, titleImage, (300 + titleImageWidth + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeight + hop);
+                        PC.drawImageF(1, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidthNorsaza * 2 - 50, 300 - titleImageHeightNorsaza + hop);
                     }
 
                 }
@@ -866,7 +866,7 @@ namespace FishieVsNORSAZA
                 }
                 // Ease-out: at alpha = 0.5 the prompt has covered 75% of its rise from y = 600 to
                 // minHeight.
-                float sqrtAlpha = 1 - (1 - alpha) * (1 - alpha);
+                float easedAlpha = 1 - (1 - alpha) * (1 - alpha);
                 PC.setFont(0, font);
                 PC.setFont(1, fontNorsaza);
                 PC.drawmodeNormal(0);
@@ -881,7 +881,7 @@ namespace FishieVsNORSAZA
                     PC.setColour(0, 200, 200, 200, 255);
                     PC.setColour(1, 200, 200, 200, 255);
                 }
-                float y = minHeight * sqrtAlpha + 600 * (1 - sqrtAlpha);
+                float y = minHeight * easedAlpha + 600 * (1 - easedAlpha);
                 // A random offset of up to ±2.5 pixels on each frame makes the prompt jitter.
                 float drawX = x + (random.getFloat() - 0.5f) * 5;
                 float drawY = y + (random.getFloat() - 0.5f) * 5;

@@ -165,26 +165,26 @@ namespace FishieVsNORSAZA
 		public void showMarketplace()
 		{
 			wantMarketplace=false;
-			GamePadCapabilities controllerState=GamePad.GetCapabilities(PlayerIndex.One);
+			GamePadCapabilities capabilities=GamePad.GetCapabilities(PlayerIndex.One);
 			// Pads are tried in order one to four. The first pad that is connected, signed in and
 			// allowed to purchase gets the marketplace. If none qualifies, a sign-in notice is
 			// queued and the marketplace is retried after it.
-			if(controllerState.IsConnected && Gamer.SignedInGamers[PlayerIndex.One]!=null && Gamer.SignedInGamers[PlayerIndex.One].Privileges.AllowPurchaseContent)
+			if(capabilities.IsConnected && Gamer.SignedInGamers[PlayerIndex.One]!=null && Gamer.SignedInGamers[PlayerIndex.One].Privileges.AllowPurchaseContent)
 				Guide.ShowMarketplace(PlayerIndex.One);
 			else
 			{
-				controllerState=GamePad.GetCapabilities(PlayerIndex.Two);
-				if(controllerState.IsConnected && Gamer.SignedInGamers[PlayerIndex.Two]!=null && Gamer.SignedInGamers[PlayerIndex.Two].Privileges.AllowPurchaseContent)
+				capabilities=GamePad.GetCapabilities(PlayerIndex.Two);
+				if(capabilities.IsConnected && Gamer.SignedInGamers[PlayerIndex.Two]!=null && Gamer.SignedInGamers[PlayerIndex.Two].Privileges.AllowPurchaseContent)
 					Guide.ShowMarketplace(PlayerIndex.Two);
 				else
 				{
-					controllerState=GamePad.GetCapabilities(PlayerIndex.Three);
-					if(controllerState.IsConnected && Gamer.SignedInGamers[PlayerIndex.Three]!=null && Gamer.SignedInGamers[PlayerIndex.Three].Privileges.AllowPurchaseContent)
+					capabilities=GamePad.GetCapabilities(PlayerIndex.Three);
+					if(capabilities.IsConnected && Gamer.SignedInGamers[PlayerIndex.Three]!=null && Gamer.SignedInGamers[PlayerIndex.Three].Privileges.AllowPurchaseContent)
 						Guide.ShowMarketplace(PlayerIndex.Three);
 					else
 					{
-						controllerState=GamePad.GetCapabilities(PlayerIndex.Four);
-						if(controllerState.IsConnected && Gamer.SignedInGamers[PlayerIndex.Four]!=null && Gamer.SignedInGamers[PlayerIndex.Four].Privileges.AllowPurchaseContent)
+						capabilities=GamePad.GetCapabilities(PlayerIndex.Four);
+						if(capabilities.IsConnected && Gamer.SignedInGamers[PlayerIndex.Four]!=null && Gamer.SignedInGamers[PlayerIndex.Four].Privileges.AllowPurchaseContent)
 							Guide.ShowMarketplace(PlayerIndex.Four);
 						else
 						{
@@ -459,10 +459,10 @@ namespace FishieVsNORSAZA
 		/// </summary>
 		public static List<int> range(int a)
 		{
-			List<int> a2=new List<int>();
+			List<int> list=new List<int>();
 			for(int q=0;q<a;q++)
-				a2.Add(q);
-			return a2;
+				list.Add(q);
+			return list;
 		}
 	}
 }
