@@ -272,7 +272,7 @@ namespace FishieVsNORSAZA
 						// A sine raised to the 15th power is near zero most of the time and spikes
 						// only briefly, so the flare flashes now and then; values under 10 are
 						// skipped to avoid near-invisible draws.
-						int blueness = (int)(abs(pow((float)math.sin(angle + time * 0.01f), 15f)) * 200f);
+						int blueness = (int)(abs(pow(math.sin(angle + time * 0.01f), 15f)) * 200f);
 						if (blueness < 10)
 						{
 							return;
@@ -679,15 +679,15 @@ namespace FishieVsNORSAZA
 				// The remainder keeps the sign, so the angle stays in -2PI..2PI, not 0..2PI.
 				angle %= (float)Math.PI + (float)Math.PI;
 				
-				velocityx += (float)math.sin(angle) * 0.05f * m * scale;
-				velocityy += (float)math.cos(angle) * 0.05f * m * scale;
+				velocityx += math.sin(angle) * 0.05f * m * scale;
+				velocityy += math.cos(angle) * 0.05f * m * scale;
 				
 				// Each change of direction gives a 0.6 * scale burst forward on top of the steady
 				// thrust.
 				if (doSplash)
 				{
-					velocityx += (float)math.sin(angle) * 0.6f * scale;
-					velocityy += (float)math.cos(angle) * 0.6f * scale;
+					velocityx += math.sin(angle) * 0.6f * scale;
+					velocityy += math.cos(angle) * 0.6f * scale;
 				}
 				
 				positionx += velocityx * delta;
@@ -846,7 +846,7 @@ namespace FishieVsNORSAZA
 						float dist = random.getFloat() * r1 * 0.5f;
 						float r0 = r1 - dist;
 						float ra = random.getFloat() * (float)Math.PI * 2f;
-						PC.drawImageScaled(2, stencilCircle, positionx + (float)math.sin(ra) * dist - r0, positiony + (float)math.cos(ra) * dist - r0, r0 * 2f, r0 * 2f);
+						PC.drawImageScaled(2, stencilCircle, positionx + math.sin(ra) * dist - r0, positiony + math.cos(ra) * dist - r0, r0 * 2f, r0 * 2f);
 					}
 				}
 			}
@@ -910,7 +910,7 @@ namespace FishieVsNORSAZA
 					float a = angle + i * 0.1f;
 					int index = order[(int)(random.getFloat() * order.Count)];
 					order.Remove(index);
-					board.playerBullets.Add(new GameBoard.PlayerBullet(positionx + radius * (float)math.sin(angle), positiony + radius * (float)math.cos(angle), velocityx + (float)math.sin(a) * 5f, velocityy + (float)math.cos(a) * 5f, a, i, index, r, g, b));
+					board.playerBullets.Add(new GameBoard.PlayerBullet(positionx + radius * math.sin(angle), positiony + radius * math.cos(angle), velocityx + math.sin(a) * 5f, velocityy + math.cos(a) * 5f, a, i, index, r, g, b));
 				}
 			}
 		}
@@ -982,7 +982,7 @@ namespace FishieVsNORSAZA
 			{
 				this.time += delta;
 				this.a += delta * f;
-				return new Vector2(x + (float)math.sin(a) * rx, y + (float)math.cos(a) * ry);
+				return new Vector2(x + math.sin(a) * rx, y + math.cos(a) * ry);
 			}
 			
 			public override Texture2D getNorsazaFrameFood()
@@ -1023,8 +1023,8 @@ namespace FishieVsNORSAZA
 				time += delta;
 				// The angle moves at a steady rate f plus a sine wobble of size ar, which can make
 				// the fish swing back along its path.
-				float aa = this.a + time * f + (float)math.sin(this.aa + time * af) * this.ar;
-				return new Vector2(x + (float)math.sin(aa) * rx, y + (float)math.cos(aa) * ry);
+				float aa = this.a + time * f + math.sin(this.aa + time * af) * this.ar;
+				return new Vector2(x + math.sin(aa) * rx, y + math.cos(aa) * ry);
 			}
 			
 			public override Texture2D getNorsazaFrameFood()
@@ -1062,7 +1062,7 @@ namespace FishieVsNORSAZA
 			{
 				this.time += delta;
 				a += delta * f;
-				return new Vector2(x + (float)math.sin(a) * rx, y + (float)math.cos(a) * ry);
+				return new Vector2(x + math.sin(a) * rx, y + math.cos(a) * ry);
 			}
 			
 			public override Texture2D getNorsazaFrameFood()
@@ -1098,7 +1098,7 @@ namespace FishieVsNORSAZA
 			{
 				this.time += delta;
 				a += delta * f;
-				return new Vector2(x + (float)math.sin(a) * rx, y + (float)math.cos(a) * ry);
+				return new Vector2(x + math.sin(a) * rx, y + math.cos(a) * ry);
 			}
 			
 			public override Texture2D getNorsazaFrameFood()

@@ -184,7 +184,7 @@ namespace FishieVsNORSAZA
 					//Stencil buffer
 					
 
-					transformMatrix = Matrix.CreateTranslation((float)((graphics.PreferredBackBufferWidth - 800) / 2), (float)((graphics.PreferredBackBufferHeight - 600) / 2), 0);
+					transformMatrix = Matrix.CreateTranslation((graphics.PreferredBackBufferWidth - 800) / 2, (graphics.PreferredBackBufferHeight - 600) / 2, 0);
 					spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, transformMatrix);
 					processDrawCommands(stencilCommands, stencilCommandCounter);
 					spriteBatch.End();
@@ -232,7 +232,7 @@ namespace FishieVsNORSAZA
 					drawingColourized = false;
 					drawingAdditive = false;
 
-					transformMatrix = Matrix.CreateTranslation((float)((graphics.PreferredBackBufferWidth - 800) / 2) + wanderX, (float)((graphics.PreferredBackBufferHeight - 600) / 2) + wanderY, 0);
+					transformMatrix = Matrix.CreateTranslation((graphics.PreferredBackBufferWidth - 800) / 2 + wanderX, (graphics.PreferredBackBufferHeight - 600) / 2 + wanderY, 0);
 					spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, transformMatrix);
 
 					processDrawCommands(fishieCommands, fishieCommandCounter);
@@ -250,7 +250,7 @@ namespace FishieVsNORSAZA
 					drawingColourized = false;
 					drawingAdditive = false;
 
-					transformMatrix = Matrix.CreateTranslation((float)((graphics.PreferredBackBufferWidth - 800) / 2) - wanderX, (float)((graphics.PreferredBackBufferHeight - 600) / 2) - wanderY, 0);
+					transformMatrix = Matrix.CreateTranslation((graphics.PreferredBackBufferWidth - 800) / 2 - wanderX, (graphics.PreferredBackBufferHeight - 600) / 2 - wanderY, 0);
 					spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, transformMatrix);
 
 					processDrawCommands(norsazaCommands, norsazaCommandCounter);

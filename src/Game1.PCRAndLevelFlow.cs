@@ -151,7 +151,7 @@ namespace FishieVsNORSAZA
             /// delimiter, including the two-character "\r\n", is replaced by it first.
             /// </summary>
             static string[] betterSplit(string source, string[] delimiters) { //splits the string into chunks using the set of delimiters
-                string s = (string)source.Clone();
+                string s = source;
                 foreach (string delimiter in delimiters)
                 {
                     if (delimiter != delimiters[0])

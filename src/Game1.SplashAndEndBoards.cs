@@ -74,12 +74,6 @@ namespace FishieVsNORSAZA
 					   // Convert the object to XML data and put it in the stream
 					   XmlSerializer serializer = new XmlSerializer(typeof(int));
 					   serializer.Serialize(stream, highScore);
-
-					   // Close the file
-					   stream.Close();
-
-					   // Dispose the container, to commit changes
-					   container.Dispose();
 				    }
 				}
 				catch
@@ -229,12 +223,9 @@ namespace FishieVsNORSAZA
             {
                 float x = widescreen ? 775 : 700;
                 PC.setColour(0, 255, 255, 255, 255);
-                // These first values are overwritten straight away. Only the lines below, which
-                // scale up to three times with the volume, reach the draw call.
-                float w = imageWidth * (1 + PC.getVolume() * 1) * 1.25f;
-                float h = imageHeight * (1 + PC.getVolume() * 1) * 1.25f;
-                w = imageWidth * (1 + PC.getVolume() * 2) * 1.25f;
-                h = imageHeight * (1 + PC.getVolume() * 2) * 1.25f;
+                // The logo scales up to three times with the volume.
+                float w = imageWidth * (1 + PC.getVolume() * 2) * 1.25f;
+                float h = imageHeight * (1 + PC.getVolume() * 2) * 1.25f;
                 // Scales the logo around its centre, which sits half an image height below the top
                 // edge.
                 PC.drawImageScaled(0, image, x - w / 2, 0 - h / 2 + imageHeight / 2, w, h);
@@ -798,12 +789,11 @@ namespace FishieVsNORSAZA
 
             public void doEnd()
             {
-                float[] fc = { 0, 0, 0 };
                 boards.Add(new MultiSplashBoard(0));
                 boards.Remove(this);
                 // Resets the board colour to black and the colourize target to black, so the next
                 // splash begins from darkness.
-                boardColour = fc;
+                boardColour = new float[] { 0, 0, 0 };
                 targetBoardColourize = new float[] { 0, 0, 0 };
             }
 
@@ -834,9 +824,9 @@ namespace FishieVsNORSAZA
                     float a = (time - 0) / 50;
 
                     // Over the first 50 units, the logo fades in with a quadratic ease.
-                    float iaa = (int)(pow(a, 2) * 255);
+                    int alpha = (int)(pow(a, 2) * 255);
 
-                    PC.setColour(0, 255, 255, 255, (int)iaa);
+                    PC.setColour(0, 255, 255, 255, alpha);
                     PC.drawImageF(0, priretra, 50, 300 - priretraHeight);
                     PC.drawImageF(0, wwworg, 50, 300 - www_orgHeight);
                     PC.setColour(0, 255, 255, 255, 255);
@@ -857,9 +847,9 @@ namespace FishieVsNORSAZA
                 {
                     float a = (time - 150) / 50;
 
-                    float iaa = (int)(255 - pow(a, 2) * 255);
+                    int alpha = (int)(255 - pow(a, 2) * 255);
 
-                    PC.setColour(0, 255, 255, 255, (int)iaa);
+                    PC.setColour(0, 255, 255, 255, alpha);
                     PC.drawImageF(0, priretra, 50, 300 - priretraHeight);
                     PC.drawImageF(0, wwworg, 50, 300 - www_orgHeight);
                     PC.setColour(0, 255, 255, 255, 255);
@@ -927,8 +917,7 @@ namespace FishieVsNORSAZA
                 }
 
                 boards.Remove(this);
-                float[] fc = { 0, 0, 0 };
-                boardColour = fc;
+                boardColour = new float[] { 0, 0, 0 };
             }
 
             public override void keyDown(int key)

@@ -453,8 +453,6 @@ namespace FishieVsNORSAZA
 							// write the same type.
 							System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Int32));
 							highScore = (Int32)serializer.Deserialize(stream);
-							stream.Close();
-							container.Dispose();
 						}
 					}
 				}

@@ -275,17 +275,16 @@ namespace FishieVsNORSAZA
 					}
 				}
 				{
-					float vv=dt*3;
+					float step=dt*3;
 					// Each channel moves toward its target by at most dt*3 per frame. At dt 1.67
 					// that is 5 units, so a full 0 to 255 swing takes about 51 frames and the
 					// colour never overshoots the target.
-					boardColour[0]+=min(vv,max(-vv,targetBoardColour[0]-boardColour[0]));
-					boardColour[1]+=min(vv,max(-vv,targetBoardColour[1]-boardColour[1]));
-					boardColour[2]+=min(vv,max(-vv,targetBoardColour[2]-boardColour[2]));
-					vv=dt*3;
-					boardColourize[0]+=min(vv,max(-vv,targetBoardColourize[0]-boardColourize[0]));
-					boardColourize[1]+=min(vv,max(-vv,targetBoardColourize[1]-boardColourize[1]));
-					boardColourize[2]+=min(vv,max(-vv,targetBoardColourize[2]-boardColourize[2]));
+					boardColour[0]+=min(step,max(-step,targetBoardColour[0]-boardColour[0]));
+					boardColour[1]+=min(step,max(-step,targetBoardColour[1]-boardColour[1]));
+					boardColour[2]+=min(step,max(-step,targetBoardColour[2]-boardColour[2]));
+					boardColourize[0]+=min(step,max(-step,targetBoardColourize[0]-boardColourize[0]));
+					boardColourize[1]+=min(step,max(-step,targetBoardColourize[1]-boardColourize[1]));
+					boardColourize[2]+=min(step,max(-step,targetBoardColourize[2]-boardColourize[2]));
 				}
 			}
 			PC.postUpdate();
@@ -340,17 +339,16 @@ namespace FishieVsNORSAZA
 
 			// draw the additive background effect.
 			{
-				float intensity=1.0f;
 				PC.drawmodeAdd(0);
 				PC.setColourize(0,1);
-				PC.setColour(0,(int)(boardColour[0]*intensity),(int)(boardColour[1]*intensity),(int)(boardColour[2]*intensity),255);
+				PC.setColour(0,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
 				PC.fillRect(0,0,0,600,600);
 				PC.setColourize(0,0);
 				PC.drawmodeNormal(0);
 
 				PC.drawmodeAdd(1);
 				PC.setColourize(1,1);
-				PC.setColour(1,(int)(boardColour[0]*intensity),(int)(boardColour[1]*intensity),(int)(boardColour[2]*intensity),255);
+				PC.setColour(1,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
 				PC.fillRect(1,0,0,600,600);
 				PC.setColourize(1,0);
 				PC.drawmodeNormal(1);
@@ -446,7 +444,7 @@ namespace FishieVsNORSAZA
 
 		public static float pow(float a,float b)
 		{
-			return (float)Math.Pow((double)a,(double)b);
+			return (float)Math.Pow(a,b);
 		}
 
 		public static float abs(float a)

@@ -109,12 +109,7 @@ namespace FishieVsNORSAZA {
         /// point. For example, 500 becomes 480 and 100 becomes 120.
         /// </summary>
         public static float shadowPos(float xy, float d) {
-            float retval;
-            float ss = 0.9f;
-
-            retval = 300.0f + (xy - 300.0f) * ss;
-
-            return retval;
+            return 300.0f + (xy - 300.0f) * 0.9f;
         }
 
         /// <summary>
