@@ -173,17 +173,17 @@ namespace FishieVsNORSAZA
 							// big fish, giving a small wobble between the two views.
 							float angle = this.angle + (left ? -1f : 1f) * (big ? 0.05f : 0.1f);
 							
-							PC.drawmodeNormal(0);
-							PC.setColourize(0, 1);
+							PC.drawmodeNormal(FISHIE);
+							PC.setColourize(FISHIE, 1);
 							if (state == STATE_SWIMMING)
 							{
-								PC.setColour(0, colour[0], colour[1], colour[2], 255);
+								PC.setColour(FISHIE, colour[0], colour[1], colour[2], 255);
 							}
 							else
 							{
 								// Reviving fish are drawn at alpha 63 so they read as not yet
 								// active.
-								PC.setColour(0, colour[0], colour[1], colour[2], 63);
+								PC.setColour(FISHIE, colour[0], colour[1], colour[2], 63);
 							}
 							Texture2D img;
 							if (left)
@@ -194,16 +194,16 @@ namespace FishieVsNORSAZA
 							{
 								img = imageRight;
 							}
-							PC.drawImageRotF(0, img, positionx - radius, positiony - radius, angle);
-							PC.setColourize(0, 0);
-							PC.drawmodeNormal(0);
+							PC.drawImageRotF(FISHIE, img, positionx - radius, positiony - radius, angle);
+							PC.setColourize(FISHIE, 0);
+							PC.drawmodeNormal(FISHIE);
 							if (doAltOverlay)
 							{
-								PC.drawImageRotF(0, overlayAlt, positionx - radius, positiony - radius, angle);
+								PC.drawImageRotF(FISHIE, overlayAlt, positionx - radius, positiony - radius, angle);
 							}
 							else
 							{
-								PC.drawImageRotF(0, overlay, positionx - radius, positiony - radius, angle);
+								PC.drawImageRotF(FISHIE, overlay, positionx - radius, positiony - radius, angle);
 							}
 			
 							Texture2D norsazaFrame = big ? movementProvider.getNorsazaFrameNasty() : movementProvider.getNorsazaFrameFood();
@@ -213,18 +213,18 @@ namespace FishieVsNORSAZA
 								// rule; when the provider says not to rotate, the frame is drawn
 								// at a fixed angle of PI.
 								float norsazaAngle = big ? movementProvider.norsazaRotateNasty() ? angle : (float)Math.PI : movementProvider.norsazaRotateFood() ? angle : (float)Math.PI;
-								PC.drawmodeAdd(1);
+								PC.drawmodeAdd(NORSAZA);
 								if (state == STATE_SWIMMING)
 								{
 									// Green and blue are swapped on layer 1 on purpose, so the
 									// overlay frame contrasts with the body colour.
-									PC.setColour(1, colour[0], colour[2], colour[1], 255);
+									PC.setColour(NORSAZA, colour[0], colour[2], colour[1], 255);
 								}
 								else
 								{
-									PC.setColour(1, colour[0] / 4, colour[2] / 4, colour[1] / 4, 255);
+									PC.setColour(NORSAZA, colour[0] / 4, colour[2] / 4, colour[1] / 4, 255);
 								}
-								PC.drawImageRotF(1, norsazaFrame, positionx - norsazaFrame.Width * 0.5f, positiony - norsazaFrame.Height * 0.5f, norsazaAngle);
+								PC.drawImageRotF(NORSAZA, norsazaFrame, positionx - norsazaFrame.Width * 0.5f, positiony - norsazaFrame.Height * 0.5f, norsazaAngle);
 								
 								if (big)
 								{
@@ -232,8 +232,8 @@ namespace FishieVsNORSAZA
 									// in each axis every frame.
 									float x = positionx + random.getFloat() * 20f - 10f;
 									float y = positiony + random.getFloat() * 20f - 10f;
-									PC.setColour(1, colour[0] / 2, colour[1] / 2, colour[2] / 2, 255);
-									PC.drawImageRotScaledF(1, norsazaFrame, x - norsazaFrame.Width * 1f, y - norsazaFrame.Height * 1f, norsazaAngle, norsazaFrame.Width * 2, norsazaFrame.Height * 2);
+									PC.setColour(NORSAZA, colour[0] / 2, colour[1] / 2, colour[2] / 2, 255);
+									PC.drawImageRotScaledF(NORSAZA, norsazaFrame, x - norsazaFrame.Width * 1f, y - norsazaFrame.Height * 1f, norsazaAngle, norsazaFrame.Width * 2, norsazaFrame.Height * 2);
 								}
 							}
 						}
@@ -245,21 +245,21 @@ namespace FishieVsNORSAZA
 							if (big)
 							{
 								float r = (1f - stateTime / 200f) * this.radius;
-								PC.setColour(0, this.colour[0], this.colour[1], this.colour[2], 255);
-								PC.fillRect(0, (int)(positionx - r), (int)(positiony - r), (int)(r * 2f), (int)(r * 2f));
-								PC.setColour(1, this.colour[0], this.colour[1], this.colour[2], 255);
-								PC.fillRect(1, (int)(positionx - r), (int)(positiony - r), (int)(r * 2f), (int)(r * 2f));
+								PC.setColour(FISHIE, this.colour[0], this.colour[1], this.colour[2], 255);
+								PC.fillRect(FISHIE, (int)(positionx - r), (int)(positiony - r), (int)(r * 2f), (int)(r * 2f));
+								PC.setColour(NORSAZA, this.colour[0], this.colour[1], this.colour[2], 255);
+								PC.fillRect(NORSAZA, (int)(positionx - r), (int)(positiony - r), (int)(r * 2f), (int)(r * 2f));
 							}
 							else
 							{
 								float r1 = (1f - stateTime / 200f) * this.radius;
 								float r2 = (1f - stateTime / 200f) * this.radius * 0.25f;
-								PC.setColour(0, this.colour[0], this.colour[1], this.colour[2], 255);
-								PC.fillRect(0, (int)(positionx - r2), (int)(positiony - r1), (int)(r2 * 2f), (int)(r1 * 2f));
-								PC.fillRect(0, (int)(positionx - r1), (int)(positiony - r2), (int)(r1 * 2f), (int)(r2 * 2f));
-								PC.setColour(1, this.colour[0], this.colour[1], this.colour[2], 255);
-								PC.fillRect(1, (int)(positionx - r2), (int)(positiony - r1), (int)(r2 * 2f), (int)(r1 * 2f));
-								PC.fillRect(1, (int)(positionx - r1), (int)(positiony - r2), (int)(r1 * 2f), (int)(r2 * 2f));
+								PC.setColour(FISHIE, this.colour[0], this.colour[1], this.colour[2], 255);
+								PC.fillRect(FISHIE, (int)(positionx - r2), (int)(positiony - r1), (int)(r2 * 2f), (int)(r1 * 2f));
+								PC.fillRect(FISHIE, (int)(positionx - r1), (int)(positiony - r2), (int)(r1 * 2f), (int)(r2 * 2f));
+								PC.setColour(NORSAZA, this.colour[0], this.colour[1], this.colour[2], 255);
+								PC.fillRect(NORSAZA, (int)(positionx - r2), (int)(positiony - r1), (int)(r2 * 2f), (int)(r1 * 2f));
+								PC.fillRect(NORSAZA, (int)(positionx - r1), (int)(positiony - r2), (int)(r1 * 2f), (int)(r2 * 2f));
 							}
 						}
 					}
@@ -277,11 +277,11 @@ namespace FishieVsNORSAZA
 						{
 							return;
 						}
-						PC.drawmodeAdd(0);
-						PC.setColourize(0, 1);
-						PC.setColour(0, colour[0], colour[1], colour[2], blueness);
+						PC.drawmodeAdd(FISHIE);
+						PC.setColourize(FISHIE, 1);
+						PC.setColour(FISHIE, colour[0], colour[1], colour[2], blueness);
 						
-						PC.drawImageScaled(0, flareImage, positionx - 20f, positiony - 20f, 40f, 40f);
+						PC.drawImageScaled(FISHIE, flareImage, positionx - 20f, positiony - 20f, 40f, 40f);
 					}
 				}
 				
@@ -291,7 +291,7 @@ namespace FishieVsNORSAZA
 					{
 						float x = shadowPos(positionx - this.shadowRadius, 1f);
 						float y = shadowPos(positiony - this.shadowRadius, 1f);
-						PC.drawImageF(0, shadow, x, y);
+						PC.drawImageF(FISHIE, shadow, x, y);
 					}
 				}
 				
@@ -430,29 +430,29 @@ namespace FishieVsNORSAZA
 				
 				public void draw()
 				{
-					PC.drawmodeNormal(0);
-					PC.setColourize(0, 1);
+					PC.drawmodeNormal(FISHIE);
+					PC.setColourize(FISHIE, 1);
 					// Image indexes 0 and 1 are always drawn white; the rest take the bullet's
 					// colour.
 					if (bitIndex < 2)
 					{
-						PC.setColour(0, 255, 255, 255, 255);
+						PC.setColour(FISHIE, 255, 255, 255, 255);
 					}
 					else
 					{
-						PC.setColour(0, r, g, b, 255);
+						PC.setColour(FISHIE, r, g, b, 255);
 					}
 					Texture2D fishieImage = fishieImages[bitIndex];
-					PC.drawImageRotF(0, fishieImage, (int)(positionx - PCR.imageWidth(fishieImage) * 0.5f), (int)(positiony - PCR.imageHeight(fishieImage) * 0.5f), fa);
+					PC.drawImageRotF(FISHIE, fishieImage, (int)(positionx - PCR.imageWidth(fishieImage) * 0.5f), (int)(positiony - PCR.imageHeight(fishieImage) * 0.5f), fa);
 					
-					PC.setColour(1, 255, 255, 255, 255);
-					PC.drawImageRotF(1, norsazaImage, positionx - PCR.imageWidth(norsazaImage) * 0.5f, positiony - PCR.imageHeight(norsazaImage) * 0.5f, a);
+					PC.setColour(NORSAZA, 255, 255, 255, 255);
+					PC.drawImageRotF(NORSAZA, norsazaImage, positionx - PCR.imageWidth(norsazaImage) * 0.5f, positiony - PCR.imageHeight(norsazaImage) * 0.5f, a);
 					// After the first draw a dimmed copy is drawn at the last drawn position,
 					// giving a one-frame trail.
 					if (seenBefore)
 					{
-						PC.setColour(1, 127, 127, 127, 255);
-						PC.drawImageRotF(1, norsazaImage, lastDrawx - PCR.imageWidth(norsazaImage) * 0.5f, lastDrawy - PCR.imageHeight(norsazaImage) * 0.5f, a);
+						PC.setColour(NORSAZA, 127, 127, 127, 255);
+						PC.drawImageRotF(NORSAZA, norsazaImage, lastDrawx - PCR.imageWidth(norsazaImage) * 0.5f, lastDrawy - PCR.imageHeight(norsazaImage) * 0.5f, a);
 					}
 					
 					seenBefore = true;
@@ -821,8 +821,8 @@ namespace FishieVsNORSAZA
 			
 			public void draw()
 			{
-				PC.setColour(0, (int)colour.X, (int)colour.Y, (int)colour.Z, (int)colour.W);
-				PC.setColour(1, (int)colour.X, (int)colour.Y, (int)colour.Z, 255);
+				PC.setColour(FISHIE, (int)colour.X, (int)colour.Y, (int)colour.Z, (int)colour.W);
+				PC.setColour(NORSAZA, (int)colour.X, (int)colour.Y, (int)colour.Z, 255);
 				
 				float drawx = positionx;
 				float drawy = positiony;
@@ -833,9 +833,9 @@ namespace FishieVsNORSAZA
 					drawy += random.getFloat() * 5f - 2.5f;
 				}
 				
-				PC.drawImageRotScaledF(0, getImage(), drawx - radius, drawy - radius, angle, radius * 2f, radius * 2f);
+				PC.drawImageRotScaledF(FISHIE, getImage(), drawx - radius, drawy - radius, angle, radius * 2f, radius * 2f);
 				
-				PC.drawImageRotScaledF(1, norsazaFrames[(int)(time / 3f) % norsazaFrames.Count], drawx - radius * 2.5f, drawy - radius * 2.5f, angle, radius * 5f, radius * 5f);
+				PC.drawImageRotScaledF(NORSAZA, norsazaFrames[(int)(time / 3f) % norsazaFrames.Count], drawx - radius * 2.5f, drawy - radius * 2.5f, angle, radius * 5f, radius * 5f);
 				
 				// Stencil circles are drawn on every level except level 0 of set 0.
 				if (levels.currentLevel != 0 || levels.currentSet != 0)
@@ -846,7 +846,7 @@ namespace FishieVsNORSAZA
 						float dist = random.getFloat() * r1 * 0.5f;
 						float r0 = r1 - dist;
 						float ra = random.getFloat() * (float)Math.PI * 2f;
-						PC.drawImageScaled(2, stencilCircle, positionx + math.sin(ra) * dist - r0, positiony + math.cos(ra) * dist - r0, r0 * 2f, r0 * 2f);
+						PC.drawImageScaled(STENCIL, stencilCircle, positionx + math.sin(ra) * dist - r0, positiony + math.cos(ra) * dist - r0, r0 * 2f, r0 * 2f);
 					}
 				}
 			}
@@ -855,7 +855,7 @@ namespace FishieVsNORSAZA
 			{
 				float realx = shadowPos(positionx - shadowRadius, 1f);
 				float realy = shadowPos(positiony - shadowRadius, 1f);
-				PC.drawImageF(0, GameBoard.Fishie.bigShadow, realx, realy);
+				PC.drawImageF(FISHIE, GameBoard.Fishie.bigShadow, realx, realy);
 			}
 			
 			public void stun(GameBoard.Fishie fishie)

@@ -22,14 +22,14 @@ namespace FishieVsNORSAZA
             /// </summary>
             public override void drawMenu()
             {
-                PC.drawmodeNormal(0);
-                PC.drawmodeAdd(1);
-                PC.setFont(0, font);
-                PC.setFont(1, fontNorsaza);
-                PC.setColourize(0, 1);
-                PC.hueShift(0, 1);
-                PC.setColourize(1, 1);
-                PC.hueShift(1, 1);
+                PC.drawmodeNormal(FISHIE);
+                PC.drawmodeAdd(NORSAZA);
+                PC.setFont(FISHIE, font);
+                PC.setFont(NORSAZA, fontNorsaza);
+                PC.setColourize(FISHIE, 1);
+                PC.hueShift(FISHIE, 1);
+                PC.setColourize(NORSAZA, 1);
+                PC.hueShift(NORSAZA, 1);
 
                 // Counts the rows that will be drawn so the font can shrink to fit them. The same
                 // active-or-scored test is used in the drawing loop below, and the two must stay
@@ -66,8 +66,8 @@ namespace FishieVsNORSAZA
                 for (int i = 0; i < numPlayers; i++)
                 {
                     Vector4 playerCol = playerColours[i];
-                    PC.setColour(0, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, 127);
-                    PC.setColour(1, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, 127);
+                    PC.setColour(FISHIE, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, 127);
+                    PC.setColour(NORSAZA, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, 127);
 
                     if (i < playersActive.Count() && (playersActive[i] || getTotalScore(i) > 0))
                     {
@@ -86,8 +86,8 @@ namespace FishieVsNORSAZA
 
                         if (i < scores.Count)
                         {
-                            PC.drawString(0, scoreString, x, fy + PCR.fontAscent(font) * 0.5f);
-                            PC.drawString(1, scoreString, x, fy + PCR.fontAscent(fontNorsaza) * 0.5f);
+                            PC.drawString(FISHIE, scoreString, x, fy + PCR.fontAscent(font) * 0.5f);
+                            PC.drawString(NORSAZA, scoreString, x, fy + PCR.fontAscent(fontNorsaza) * 0.5f);
                         }
                     }
                 }
@@ -100,11 +100,11 @@ namespace FishieVsNORSAZA
                     // Centres the prompt between the score column (720 or 640) and the icon column
                     // (650 or 570).
                     fx = ((widescreen ? 720 : 640) + (widescreen ? 650 : 570)) * 0.5f;
-                    PC.setColour(0, 255, 255, 255, 127);
-                    PC.setColour(1, 255, 255, 255, 127);
+                    PC.setColour(FISHIE, 255, 255, 255, 127);
+                    PC.setColour(NORSAZA, 255, 255, 255, 127);
                     fy = PCR.fontAscent(font) + y;
-                    PC.drawString(0, "Join in!", fx, fy + PCR.fontAscent(font) * 1f);
-                    PC.drawString(1, "Join in!", fx, fy + PCR.fontAscent(fontNorsaza) * 1f);
+                    PC.drawString(FISHIE, "Join in!", fx, fy + PCR.fontAscent(font) * 1f);
+                    PC.drawString(NORSAZA, "Join in!", fx, fy + PCR.fontAscent(fontNorsaza) * 1f);
                 }
 
                 fx = widescreen ? 650f : 570f;
@@ -112,7 +112,7 @@ namespace FishieVsNORSAZA
                 for (int i = 0; i < numPlayers; i++)
                 {
                     Vector4 playerCol = playerColours[i];
-                    PC.setColour(0, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, (int)playerCol.W);
+                    PC.setColour(FISHIE, (int)playerCol.X, (int)playerCol.Y, (int)playerCol.Z, (int)playerCol.W);
 
                     if (i < playersActive.Count() && playersActive[i])
                     {
@@ -140,7 +140,7 @@ namespace FishieVsNORSAZA
                         // The image is turned a quarter turn and tilted by 0.2 radians one way or
                         // the other depending on whether the button is held. It is drawn at the
                         // size of the big shadow.
-                        PC.drawImageRotScaledF(0, playerImages[i], x, fy - r, -math.pi * 0.5f + (buttons[i] ? -0.2f : 0.2f), r * 2f, r * 2f);
+                        PC.drawImageRotScaledF(FISHIE, playerImages[i], x, fy - r, -math.pi * 0.5f + (buttons[i] ? -0.2f : 0.2f), r * 2f, r * 2f);
                     }
 
                     if (i < playerImages.Count)
@@ -153,12 +153,12 @@ namespace FishieVsNORSAZA
 
                 // Resets both channels' colourize, hue-shift and blend modes so later drawing is
                 // not affected.
-                PC.hueShift(0, 0);
-                PC.setColourize(0, 0);
-                PC.drawmodeNormal(0);
-                PC.hueShift(1, 0);
-                PC.setColourize(1, 0);
-                PC.drawmodeNormal(1);
+                PC.hueShift(FISHIE, 0);
+                PC.setColourize(FISHIE, 0);
+                PC.drawmodeNormal(FISHIE);
+                PC.hueShift(NORSAZA, 0);
+                PC.setColourize(NORSAZA, 0);
+                PC.drawmodeNormal(NORSAZA);
             }
         }
 
@@ -885,7 +885,7 @@ namespace FishieVsNORSAZA
 
             public override void draw()
             {
-                PC.hueShift(1, 1);
+                PC.hueShift(NORSAZA, 1);
                 foreach (var fishie in food)
                 {
                     // Prey and threats flash on different beat cycles: prey every other beat,
@@ -896,9 +896,9 @@ namespace FishieVsNORSAZA
                 {
                     fishie.draw(PC.getBeatCount() % 4 < 2, realTime);
                 }
-                PC.hueShift(1, 0);
+                PC.hueShift(NORSAZA, 0);
 
-                PC.drawmodeAdd(1);
+                PC.drawmodeAdd(NORSAZA);
 
                 foreach (var playerBullet in playerBullets)
                 {
@@ -909,20 +909,20 @@ namespace FishieVsNORSAZA
                     fishie.drawFlare(realTime);
                 }
 
-                PC.drawmodeNormal(0);
-                PC.setColourize(0, 1);
-                PC.hueShift(0, 1);
-                PC.drawmodeAdd(1);
-                PC.setColourize(1, 1);
-                PC.hueShift(1, 1);
+                PC.drawmodeNormal(FISHIE);
+                PC.setColourize(FISHIE, 1);
+                PC.hueShift(FISHIE, 1);
+                PC.drawmodeAdd(NORSAZA);
+                PC.setColourize(NORSAZA, 1);
+                PC.hueShift(NORSAZA, 1);
 
                 foreach (var playerFishie in playerFishies)
                 {
                     playerFishie.draw();
                 }
 
-                PC.hueShift(0, 0);
-                PC.hueShift(1, 0);
+                PC.hueShift(FISHIE, 0);
+                PC.hueShift(NORSAZA, 0);
 
                 foreach (var item in particles)
                 {

@@ -701,14 +701,14 @@ namespace FishieVsNORSAZA
 			/// </summary>
 			public static void drawmodeAdd()
 			{
-				drawmodeAdd(0);
-				drawmodeAdd(1);
+				drawmodeAdd(FISHIE);
+				drawmodeAdd(NORSAZA);
 			}
 
 			public static void drawmodeNormal()
 			{
-				drawmodeNormal(0);
-				drawmodeNormal(1);
+				drawmodeNormal(FISHIE);
+				drawmodeNormal(NORSAZA);
 			}
 
 			public static void fillRect(int type, int x, int y, int width, int height)

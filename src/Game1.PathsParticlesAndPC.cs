@@ -218,16 +218,16 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 0);
-                Game1.PC.setColourize(1, 0);
-                Game1.PC.drawmodeNormal(0);
-                Game1.PC.drawmodeNormal(1);
+                Game1.PC.setColourize(FISHIE, 0);
+                Game1.PC.setColourize(NORSAZA, 0);
+                Game1.PC.drawmodeNormal(FISHIE);
+                Game1.PC.drawmodeNormal(NORSAZA);
                 // Moves along angle a across the board centre (300,300): age 0 puts it one image
                 // width before centre, age 0.5 at centre, age 1 one width past. The half width and
                 // half height are subtracted to centre the image.
                 float drawX = 300f + (this.age * 2f - 1f) * Game1.math.sin(this.a) * Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 0.5f;
                 float drawY = 300f + (this.age * 2f - 1f) * Game1.math.cos(this.a) * Game1.PCR.imageWidth(Game1.BonusDonkey.image) * 1f - Game1.PCR.imageHeight(Game1.BonusDonkey.image) * 0.5f;
-                Game1.PC.drawImageRotF(1, Game1.BonusDonkey.image, drawX, drawY, this.a + Game1.math.pi * 0.5f);
+                Game1.PC.drawImageRotF(NORSAZA, Game1.BonusDonkey.image, drawX, drawY, this.a + Game1.math.pi * 0.5f);
             }
         }
 
@@ -295,9 +295,9 @@ namespace FishieVsNORSAZA
 
             public override void draw()
             {
-                Game1.PC.setColourize(1, 1);
-                Game1.PC.drawmodeAdd(1);
-                Game1.PC.setColour(1, this.r, this.g, this.b, (int)(255f * (1f - this.age)));
+                Game1.PC.setColourize(NORSAZA, 1);
+                Game1.PC.drawmodeAdd(NORSAZA);
+                Game1.PC.setColour(NORSAZA, this.r, this.g, this.b, (int)(255f * (1f - this.age)));
                 for (int i = 0; i < this.subParticles.Count; i++)
                 {
                     float px = this.x;
@@ -326,7 +326,7 @@ namespace FishieVsNORSAZA
                     {
                         py -= this.subParticles[i] * spread;
                     }
-                    Game1.PC.drawImageF(1, Game1.NastyDeath.image, px - Game1.PCR.imageWidth(Game1.NastyDeath.image) * 0.5f, py - Game1.PCR.imageHeight(Game1.NastyDeath.image) * 0.5f);
+                    Game1.PC.drawImageF(NORSAZA, Game1.NastyDeath.image, px - Game1.PCR.imageWidth(Game1.NastyDeath.image) * 0.5f, py - Game1.PCR.imageHeight(Game1.NastyDeath.image) * 0.5f);
                 }
             }
 
@@ -393,12 +393,12 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(1, 1);
-                Game1.PC.drawmodeAdd(1);
-                Game1.PC.setColour(1, this.r, this.g, this.b, (int)(255f * (1f - this.age)));
-                Game1.PC.setColourize(0, 1);
-                Game1.PC.drawmodeNormal(0);
-                Game1.PC.setColour(0, 255, 255, 255, (int)(255f * (1f - this.age)));
+                Game1.PC.setColourize(NORSAZA, 1);
+                Game1.PC.drawmodeAdd(NORSAZA);
+                Game1.PC.setColour(NORSAZA, this.r, this.g, this.b, (int)(255f * (1f - this.age)));
+                Game1.PC.setColourize(FISHIE, 1);
+                Game1.PC.drawmodeNormal(FISHIE);
+                Game1.PC.setColour(FISHIE, 255, 255, 255, (int)(255f * (1f - this.age)));
                 for (int i = 0; i < this.subParticles.Count; i++)
                 {
                     float px = this.x;
@@ -440,8 +440,8 @@ namespace FishieVsNORSAZA
                     }
                     // Size is re-randomised every draw call, 20..40 radius, so the pieces flicker.
                     float size = 20f + Game1.random.getFloat() * 20f;
-                    Game1.PC.drawImageScaled(1, Game1.NastyDeath.image, px - size, py - size, size * 2f, size * 2f);
-                    Game1.PC.drawImageScaled(0, Game1.GameBoard.splashImage, px - size, py - size, size * 2f, size * 2f);
+                    Game1.PC.drawImageScaled(NORSAZA, Game1.NastyDeath.image, px - size, py - size, size * 2f, size * 2f);
+                    Game1.PC.drawImageScaled(FISHIE, Game1.GameBoard.splashImage, px - size, py - size, size * 2f, size * 2f);
                 }
             }
 
@@ -599,8 +599,8 @@ namespace FishieVsNORSAZA
                     float offset = Game1.random.getFloat() * outer * 0.5f;
                     float inner = outer - offset;
                     float dir = Game1.random.getFloat() * Game1.math.pi * 2f;
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x + Game1.math.sin(dir) * offset - inner, this.y + Game1.math.cos(dir) * offset - inner, inner * 2f, inner * 2f);
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, this.x - outer, this.y - outer, outer * 2f, outer * 2f);
+                    Game1.PC.drawImageScaled(STENCIL, Game1.stencilCircle, this.x + Game1.math.sin(dir) * offset - inner, this.y + Game1.math.cos(dir) * offset - inner, inner * 2f, inner * 2f);
+                    Game1.PC.drawImageScaled(STENCIL, Game1.stencilCircle, this.x - outer, this.y - outer, outer * 2f, outer * 2f);
                 }
             }
         }
@@ -638,7 +638,7 @@ namespace FishieVsNORSAZA
                     float x = Game1.random.getFloat() * 1000f - 200f;
                     float y = Game1.random.getFloat() * 1000f - 200f;
                     float size = 400f + Game1.random.getFloat() * 400f;
-                    Game1.PC.drawImageScaled(2, Game1.stencilCircle, x - size * 0.5f, y - size * 0.5f, size, size);
+                    Game1.PC.drawImageScaled(STENCIL, Game1.stencilCircle, x - size * 0.5f, y - size * 0.5f, size, size);
                 }
             }
         }
@@ -695,11 +695,11 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.drawmodeNormal(0);
-                Game1.PC.setColourize(0, 1);
-                Game1.PC.hueShift(0, 1);
+                Game1.PC.drawmodeNormal(FISHIE);
+                Game1.PC.setColourize(FISHIE, 1);
+                Game1.PC.hueShift(FISHIE, 1);
                 Vector4 colour = Game1.playerColours[this.playerNum];
-                Game1.PC.setColour(0, (int)colour.X, (int)colour.Y, (int)colour.Z, (int)(255f - colour.W));
+                Game1.PC.setColour(FISHIE, (int)colour.X, (int)colour.Y, (int)colour.Z, (int)(255f - colour.W));
                 float shake = 1f - Game1.alphaSubset(0f, 0.5f, this.a);
                 float drawX = this.x + (Game1.random.getFloat() * 2f - 1f) * 5f * shake;
                 // Drops after half its life: at a=0.5 the term is (-0.2)^2*650 = 26, at a=1 it is
@@ -709,9 +709,9 @@ namespace FishieVsNORSAZA
                 float grow = 1f - Game1.pow(1f - Game1.alphaSubset(-0.25f, 0.25f, this.a), 3f);
                 float width = Game1.PCR.imageWidth(this.image) * grow;
                 float height = Game1.PCR.imageHeight(this.image) * grow;
-                Game1.PC.drawImageScaled(0, this.image, drawX - width * 0.5f, drawY - height * 0.5f, width, height);
-                Game1.PC.hueShift(0, 0);
-                Game1.PC.setColourize(0, 0);
+                Game1.PC.drawImageScaled(FISHIE, this.image, drawX - width * 0.5f, drawY - height * 0.5f, width, height);
+                Game1.PC.hueShift(FISHIE, 0);
+                Game1.PC.setColourize(FISHIE, 0);
             }
         }
         private class Burp : Game1.Particle
@@ -756,9 +756,9 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 0);
-                Game1.PC.drawmodeNormal(0);
-                Game1.PC.drawImageScaled(0, null, this.x - this.size * 0.5f, this.y - this.size * 0.5f, this.size, this.size);
+                Game1.PC.setColourize(FISHIE, 0);
+                Game1.PC.drawmodeNormal(FISHIE);
+                Game1.PC.drawImageScaled(FISHIE, null, this.x - this.size * 0.5f, this.y - this.size * 0.5f, this.size, this.size);
             }
         }
         private class Spinner : Game1.Particle
@@ -829,18 +829,18 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 1);
+                Game1.PC.setColourize(FISHIE, 1);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 1);
+                    Game1.PC.hueShift(FISHIE, 1);
                 }
-                Game1.PC.setColour(0, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.doHue ? 255 : this.drawAlpha);
-                Game1.PC.drawImageRotF(0, this.image, this.x - this.radius, this.y - this.radius, this.a);
+                Game1.PC.setColour(FISHIE, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.doHue ? 255 : this.drawAlpha);
+                Game1.PC.drawImageRotF(FISHIE, this.image, this.x - this.radius, this.y - this.radius, this.a);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 0);
+                    Game1.PC.hueShift(FISHIE, 0);
                 }
-                Game1.PC.setColourize(0, 0);
+                Game1.PC.setColourize(FISHIE, 0);
             }
 
             public override void drawShadow()
@@ -849,15 +849,15 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 1);
-                Game1.PC.setColour(0, 255, 255, 255, this.drawAlpha);
+                Game1.PC.setColourize(FISHIE, 1);
+                Game1.PC.setColour(FISHIE, 255, 255, 255, this.drawAlpha);
                 // A parabola in life fraction: 0 at start and end, 1 halfway, so the shadow's
                 // height peaks at maxHeight mid-life.
                 float lift = 1f - ((2f * this.alpha - 1f) * (2f * this.alpha - 1f));
                 float sx = Game1.shadowPos(this.x, this.height * (1f - lift) + this.maxHeight * lift);
                 float sy = Game1.shadowPos(this.y, this.height * (1f - lift) + this.maxHeight * lift);
-                Game1.PC.drawImageRotF(0, this.shadow, sx - this.radius, sy - this.radius, this.a);
-                Game1.PC.setColourize(0, 0);
+                Game1.PC.drawImageRotF(FISHIE, this.shadow, sx - this.radius, sy - this.radius, this.a);
+                Game1.PC.setColourize(FISHIE, 0);
             }
         }
         private class Vom : Game1.Particle
@@ -937,24 +937,24 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 1);
-                Game1.PC.setColourize(1, 1);
+                Game1.PC.setColourize(FISHIE, 1);
+                Game1.PC.setColourize(NORSAZA, 1);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 1);
-                    Game1.PC.hueShift(1, 1);
+                    Game1.PC.hueShift(FISHIE, 1);
+                    Game1.PC.hueShift(NORSAZA, 1);
                 }
-                Game1.PC.setColour(0, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha);
-                Game1.PC.setColour(1, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha);
-                Game1.PC.drawImageRotF(0, this.image, this.x - this.radius, this.y - this.radius, this.a);
-                Game1.PC.drawImageRotF(1, this.norsazaImage, this.x - this.norsazaRadius, this.y - this.norsazaRadius, this.a);
+                Game1.PC.setColour(FISHIE, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha);
+                Game1.PC.setColour(NORSAZA, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha);
+                Game1.PC.drawImageRotF(FISHIE, this.image, this.x - this.radius, this.y - this.radius, this.a);
+                Game1.PC.drawImageRotF(NORSAZA, this.norsazaImage, this.x - this.norsazaRadius, this.y - this.norsazaRadius, this.a);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 0);
-                    Game1.PC.hueShift(1, 0);
+                    Game1.PC.hueShift(FISHIE, 0);
+                    Game1.PC.hueShift(NORSAZA, 0);
                 }
-                Game1.PC.setColourize(0, 0);
-                Game1.PC.setColourize(1, 0);
+                Game1.PC.setColourize(FISHIE, 0);
+                Game1.PC.setColourize(NORSAZA, 0);
             }
 
             public override void drawFlare()
@@ -963,19 +963,19 @@ namespace FishieVsNORSAZA
                 {
                     return;
                 }
-                Game1.PC.setColourize(0, 1);
+                Game1.PC.setColourize(FISHIE, 1);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 1);
+                    Game1.PC.hueShift(FISHIE, 1);
                 }
                 // The flare is drawn at a quarter of the body's alpha.
-                Game1.PC.setColour(0, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha / 4);
-                Game1.PC.drawImageRotF(0, this.flareImage, this.x - this.flareRadius, this.y - this.flareRadius, this.a);
+                Game1.PC.setColour(FISHIE, (int)this.colour.X, (int)this.colour.Y, (int)this.colour.Z, this.drawAlpha / 4);
+                Game1.PC.drawImageRotF(FISHIE, this.flareImage, this.x - this.flareRadius, this.y - this.flareRadius, this.a);
                 if (this.doHue)
                 {
-                    Game1.PC.hueShift(0, 0);
+                    Game1.PC.hueShift(FISHIE, 0);
                 }
-                Game1.PC.setColourize(0, 0);
+                Game1.PC.setColourize(FISHIE, 0);
             }
         }
 
@@ -994,11 +994,11 @@ namespace FishieVsNORSAZA
             private static Game1.PC.DrawCommand getNextCommand(int type)
             {
                 Game1.PC.DrawCommand drawCommand = null;
-                if (type != 0)
+                if (type != FISHIE)
                 {
-                    if (type != 1)
+                    if (type != NORSAZA)
                     {
-                        if (type == 2)
+                        if (type == STENCIL)
                         {
                             if (Game1.PC.stencilCommandCounter >= Game1.PC.stencilCommands.Count)
                             {

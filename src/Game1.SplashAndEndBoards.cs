@@ -124,23 +124,23 @@ namespace FishieVsNORSAZA
             {
                 int ialpha = (int)(255 * alpha);
 
-                PC.setColourize(0);
-                PC.setColour(0, 255, 255, 255, ialpha);
+                PC.setColourize(FISHIE);
+                PC.setColour(FISHIE, 255, 255, 255, ialpha);
 
                 float scaleX = 300 + math.sin(time * 0.2f) * 50;
                 float scaleY = 300 - math.sin(time * 0.2f) * 50;
 
-                PC.drawImageScaled(0, highScoreText, 300 - scaleX, 300 - scaleY, scaleX * 2, scaleY * 2);
+                PC.drawImageScaled(FISHIE, highScoreText, 300 - scaleX, 300 - scaleY, scaleX * 2, scaleY * 2);
 
 			 float rot = math.sin(time * 0.1f) * math.pi * 0.25f;
 
-			 PC.drawImageRotF(0, wellDoneText, 150 - PCR.imageWidth(wellDoneText) * 0.5f, 300 - PCR.imageHeight(wellDoneText) * 0.5f, rot);
-			 PC.drawImageRotF(0, wellDoneText, 450 - PCR.imageWidth(wellDoneText) * 0.5f, 300 - PCR.imageHeight(wellDoneText) * 0.5f, -rot);
+			 PC.drawImageRotF(FISHIE, wellDoneText, 150 - PCR.imageWidth(wellDoneText) * 0.5f, 300 - PCR.imageHeight(wellDoneText) * 0.5f, rot);
+			 PC.drawImageRotF(FISHIE, wellDoneText, 450 - PCR.imageWidth(wellDoneText) * 0.5f, 300 - PCR.imageHeight(wellDoneText) * 0.5f, -rot);
 
                 PC.drawmodeAdd();
 
-                PC.setColourize(1);
-                PC.setColour(1, ialpha, ialpha, ialpha, 255);
+                PC.setColourize(NORSAZA);
+                PC.setColour(NORSAZA, ialpha, ialpha, ialpha, 255);
 
 
 
@@ -153,23 +153,23 @@ namespace FishieVsNORSAZA
                 // The drawn half-size grows from 300 to 500 over each cycle, so the image always
                 // starts at 600 and ends at 1000 pixels square around the centre point (300, 300).
                 float halfSize = t * 200 + 300;
-                PC.drawImageScaled(1, img, 300 - halfSize, 300 - halfSize, halfSize * 2, halfSize * 2);
+                PC.drawImageScaled(NORSAZA, img, 300 - halfSize, 300 - halfSize, halfSize * 2, halfSize * 2);
 
-                PC.setFont(0, baseFont);
-                PC.setFont(1, baseFontNorsaza);
+                PC.setFont(FISHIE, baseFont);
+                PC.setFont(NORSAZA, baseFontNorsaza);
 
                 float jitterX = random.getFloat() * 6 - 3;
                 float jitterY = random.getFloat() * 6 - 3;
 
                 String s = getCommaScore(highScore) + " IS A";
                 float w = PCR.stringWidth(s, baseFont);
-                PC.drawString(0, s, 300 - w / 2 + jitterX, 300 + jitterY);
-                PC.drawString(1, s, 300 - w / 2 + jitterX, 300 + jitterY);
+                PC.drawString(FISHIE, s, 300 - w / 2 + jitterX, 300 + jitterY);
+                PC.drawString(NORSAZA, s, 300 - w / 2 + jitterX, 300 + jitterY);
 
                 s = "NEW HIGH SCORE!";
                 w = PCR.stringWidth(s, baseFont);
-                PC.drawString(0, s, 300 - w / 2 + jitterX, 300 + jitterY + PCR.fontAscent(baseFont) * 1.5f);
-                PC.drawString(1, s, 300 - w / 2 + jitterX, 300 + jitterY + PCR.fontAscent(baseFont) * 1.5f);
+                PC.drawString(FISHIE, s, 300 - w / 2 + jitterX, 300 + jitterY + PCR.fontAscent(baseFont) * 1.5f);
+                PC.drawString(NORSAZA, s, 300 - w / 2 + jitterX, 300 + jitterY + PCR.fontAscent(baseFont) * 1.5f);
 
                 if (wanted)
                 {
@@ -182,7 +182,7 @@ namespace FishieVsNORSAZA
 
                         float x = math.sin(time * 0.01f) * 300 + 300;
                         float y = math.cos(time * 0.01523f) * 300 + 300;
-                        PC.fillRect(2, (int)x - squareHalfSize, (int)y - squareHalfSize, squareHalfSize * 2, squareHalfSize * 2);
+                        PC.fillRect(STENCIL, (int)x - squareHalfSize, (int)y - squareHalfSize, squareHalfSize * 2, squareHalfSize * 2);
                     }
 
                     // Keeps the world shaking at least a little for as long as this board is
@@ -222,13 +222,13 @@ namespace FishieVsNORSAZA
             public override void drawMenu()
             {
                 float x = widescreen ? 775 : 700;
-                PC.setColour(0, 255, 255, 255, 255);
+                PC.setColour(FISHIE, 255, 255, 255, 255);
                 // The logo scales up to three times with the volume.
                 float w = imageWidth * (1 + PC.getVolume() * 2) * 1.25f;
                 float h = imageHeight * (1 + PC.getVolume() * 2) * 1.25f;
                 // Scales the logo around its centre, which sits half an image height below the top
                 // edge.
-                PC.drawImageScaled(0, image, x - w / 2, 0 - h / 2 + imageHeight / 2, w, h);
+                PC.drawImageScaled(FISHIE, image, x - w / 2, 0 - h / 2 + imageHeight / 2, w, h);
             }
         }
 
@@ -443,12 +443,12 @@ namespace FishieVsNORSAZA
 
             public void drawWinner()
             {
-                PC.hueShift(0, 1);
-                PC.hueShift(1, 1);
-                PC.setColourize(0, 1);
-                PC.setColourize(1, 1);
-                PC.setColour(0, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
-                PC.setColour(1, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
+                PC.hueShift(FISHIE, 1);
+                PC.hueShift(NORSAZA, 1);
+                PC.setColourize(FISHIE, 1);
+                PC.setColourize(NORSAZA, 1);
+                PC.setColour(FISHIE, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
+                PC.setColour(NORSAZA, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
 
                 // The scale starts at 1000x when alpha is 0 (1/0.001) and shrinks to 1x by alpha
                 // 0.9. At alpha 0.45, for example, about 4x.
@@ -469,17 +469,17 @@ namespace FishieVsNORSAZA
                 // = 26 at alpha 1.17, and 650 at alpha 1.2.
                 float y = 300 + (random.getFloat() * 2 - 1) * 50 * offAmount + pow(alphaSubset(1.17f, 1.2f, alpha) * 1.2f - 0.2f, 2) * 650;
 
-                PC.drawImageScaled(0, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
+                PC.drawImageScaled(FISHIE, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
                     imageWidth * sc, imageHeight * sc);
-                PC.drawImageScaled(1, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
+                PC.drawImageScaled(NORSAZA, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
                     imageWidth * sc, imageHeight * sc);
 
                 // Hue shift and colourize are switched back off here so that later drawing isn't
                 // tinted.
-                PC.hueShift(0, 0);
-                PC.hueShift(1, 0);
-                PC.setColourize(0, 0);
-                PC.setColourize(1, 0);
+                PC.hueShift(FISHIE, 0);
+                PC.hueShift(NORSAZA, 0);
+                PC.setColourize(FISHIE, 0);
+                PC.setColourize(NORSAZA, 0);
             }
 
             public void drawParticles()
@@ -489,7 +489,7 @@ namespace FishieVsNORSAZA
                 {
                     p.draw();
                 }
-                PC.drawmodeAdd(0);
+                PC.drawmodeAdd(FISHIE);
                 foreach (Particle p in particles)
                 {
                     p.drawFlare();
@@ -698,9 +698,9 @@ namespace FishieVsNORSAZA
 
             public void drawWinner()
             {
-                PC.hueShift(1, 1);
-                PC.setColourize(1, 1);
-                PC.setColour(1, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
+                PC.hueShift(NORSAZA, 1);
+                PC.setColourize(NORSAZA, 1);
+                PC.setColour(NORSAZA, (int)winColour.X, (int)winColour.Y, (int)winColour.Z, 127);
 
                 // The image zooms in from 1000x to 1x by alpha 0.9, the same as in GameOverBoard.
                 float sc = 1 / (0.001f + pow(alphaSubset(0, 0.9f, alpha), 2) * 0.999f);
@@ -717,11 +717,11 @@ namespace FishieVsNORSAZA
                 float x = 300 + (random.getFloat() * 2 - 1) * 50 * offAmount;
                 float y = 300 + (random.getFloat() * 2 - 1) * 50 * offAmount + pow(alphaSubset(1.17f, 1.2f, alpha) * 1.2f - 0.2f, 2) * 650;
 
-                PC.drawImageScaled(1, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
+                PC.drawImageScaled(NORSAZA, img, x - imageWidth * 0.5f * sc, y - imageHeight * 0.5f * sc,
                     imageWidth * sc, imageHeight * sc);
 
-                PC.hueShift(1, 0);
-                PC.setColourize(1, 0);
+                PC.hueShift(NORSAZA, 0);
+                PC.setColourize(NORSAZA, 0);
             }
 
             public void drawParticles()
@@ -730,7 +730,7 @@ namespace FishieVsNORSAZA
                 {
                     p.draw();
                 }
-                PC.drawmodeAdd(0);
+                PC.drawmodeAdd(FISHIE);
                 foreach (Particle p in particles)
                 {
                     p.drawFlare();
@@ -804,15 +804,15 @@ namespace FishieVsNORSAZA
             public override void draw()
             {
                 PC.drawmodeNormal();
-                PC.setColourize(0);
+                PC.setColourize(FISHIE);
 
                 // The background goes dark over the period from 200 to 250, after the logos have
                 // faded out.
                 int col = 255 - (int)(255 * alphaSubset(200, 250, time));
 
-                PC.setColour(0, col, col, col, 255);
+                PC.setColour(FISHIE, col, col, col, 255);
 
-                PC.drawImage(0, background, 0, 0);
+                PC.drawImage(FISHIE, background, 0, 0);
 
                 int priretraHeight = PCR.imageHeight(priretra);
                 int www_orgHeight = PCR.imageHeight(wwworg);
@@ -826,10 +826,10 @@ namespace FishieVsNORSAZA
                     // Over the first 50 units, the logo fades in with a quadratic ease.
                     int alpha = (int)(pow(a, 2) * 255);
 
-                    PC.setColour(0, 255, 255, 255, alpha);
-                    PC.drawImageF(0, priretra, 50, 300 - priretraHeight);
-                    PC.drawImageF(0, wwworg, 50, 300 - www_orgHeight);
-                    PC.setColour(0, 255, 255, 255, 255);
+                    PC.setColour(FISHIE, 255, 255, 255, alpha);
+                    PC.drawImageF(FISHIE, priretra, 50, 300 - priretraHeight);
+                    PC.drawImageF(FISHIE, wwworg, 50, 300 - www_orgHeight);
+                    PC.setColour(FISHIE, 255, 255, 255, 255);
                 }
                 else if (time < 150)
                 {
@@ -839,9 +839,9 @@ namespace FishieVsNORSAZA
                     // images hop out of phase, at 4 and 6 bounces each.
                     float dur = pow(math.sin(a * math.pi), 0.5f);
 
-                    PC.setColour(0, 255, 255, 255, 255);
-                    PC.drawImageF(0, priretra, 50, 300 - priretraHeight - max(math.sin(a * math.pi * 8), 0) * 25 * dur);
-                    PC.drawImageF(0, wwworg, 50, 300 - www_orgHeight - max(math.sin(-a * math.pi * 12), 0) * 25 * dur);
+                    PC.setColour(FISHIE, 255, 255, 255, 255);
+                    PC.drawImageF(FISHIE, priretra, 50, 300 - priretraHeight - max(math.sin(a * math.pi * 8), 0) * 25 * dur);
+                    PC.drawImageF(FISHIE, wwworg, 50, 300 - www_orgHeight - max(math.sin(-a * math.pi * 12), 0) * 25 * dur);
                 }
                 else if (time < 200)
                 {
@@ -849,16 +849,16 @@ namespace FishieVsNORSAZA
 
                     int alpha = (int)(255 - pow(a, 2) * 255);
 
-                    PC.setColour(0, 255, 255, 255, alpha);
-                    PC.drawImageF(0, priretra, 50, 300 - priretraHeight);
-                    PC.drawImageF(0, wwworg, 50, 300 - www_orgHeight);
-                    PC.setColour(0, 255, 255, 255, 255);
+                    PC.setColour(FISHIE, 255, 255, 255, alpha);
+                    PC.drawImageF(FISHIE, priretra, 50, 300 - priretraHeight);
+                    PC.drawImageF(FISHIE, wwworg, 50, 300 - www_orgHeight);
+                    PC.setColour(FISHIE, 255, 255, 255, 255);
                 }
 
 
 
                 PC.drawmodeNormal();
-                PC.setColourize(0, 0);
+                PC.setColourize(FISHIE, 0);
             }
         }
 
@@ -930,20 +930,20 @@ namespace FishieVsNORSAZA
             public override void draw()
             {
                 PC.drawmodeNormal();
-                PC.setColourize(0);
+                PC.setColourize(FISHIE);
 
                 // Brightness ramps up over time 0 to 50 and back down over 200 to 250, staying at
                 // full in between.
                 int col = (int)(255 * alphaSubset(0, 50, time)) - (int)(255 * alphaSubset(200, 250, time));
 
-                PC.setColour(0, col, col, col, 255);
+                PC.setColour(FISHIE, col, col, col, 255);
 
-                PC.fillRect(0, 0, 0, 600, 600);
+                PC.fillRect(FISHIE, 0, 0, 600, 600);
 
-                PC.drawImage(0, images[index], 300 - PCR.imageWidth(images[index]) / 2, 300 - PCR.imageHeight(images[index]) / 2);
+                PC.drawImage(FISHIE, images[index], 300 - PCR.imageWidth(images[index]) / 2, 300 - PCR.imageHeight(images[index]) / 2);
 
                 PC.drawmodeNormal();
-                PC.setColourize(0, 0);
+                PC.setColourize(FISHIE, 0);
             }
         }
 

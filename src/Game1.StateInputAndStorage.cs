@@ -507,25 +507,25 @@ namespace FishieVsNORSAZA
 				{
 					// Fades in over 25 units of time. For example, at time 12.5 the alpha is 127.
 					int alpha = (int)(255 * min(time / 25.0f, 1.0f));
-					PC.setColour(0, alpha, alpha, alpha, 255);
-					PC.setFont(0, smallFont);
+					PC.setColour(FISHIE, alpha, alpha, alpha, 255);
+					PC.setFont(FISHIE, smallFont);
 					string str = "I need to load your highscores!";
 					float stringWidth = PCR.stringWidth(str, smallFont);
 					// Centres the text on x = 300.
 					float x = 300 - stringWidth / 2.0f;
 					float y = 300;
-					PC.drawString(0, str, x, y);
+					PC.drawString(FISHIE, str, x, y);
 
 					// The hint is drawn at half the brightness of the main line.
 					alpha = (int)(127.0f * min(time / 25.0f, 1.0f));
-					PC.setColour(0, alpha, alpha, alpha, 255);
-					PC.setFont(0, smallFont);
+					PC.setColour(FISHIE, alpha, alpha, alpha, 255);
+					PC.setFont(FISHIE, smallFont);
 					str = "(Press anything to continue)";
 					stringWidth = PCR.stringWidth(str, smallFont);
 					// A random offset of ±2 pixels on each axis makes the hint jitter every frame.
 					x = 300 - stringWidth / 2.0f + random.getFloat() * 4 - 2;
 					y = 300 + PCR.fontAscent(smallFont) * 1.5f + random.getFloat() * 4 - 2;
-					PC.drawString(0, str, x, y);
+					PC.drawString(FISHIE, str, x, y);
 				}
 			}
 			public override void keyDown(int key)

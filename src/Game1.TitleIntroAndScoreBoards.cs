@@ -257,18 +257,18 @@ namespace FishieVsNORSAZA
             
             public override void draw()
             {
-                PC.drawmodeNormal(0);
+                PC.drawmodeNormal(FISHIE);
                 if (hideAlpha != 0)
                 {
-                    PC.setColourize(0, 1);                    
+                    PC.setColourize(FISHIE, 1);                    
                     // hideAlpha is clamped to 0..1 before it is scaled to a 0..255 alpha.
-                    PC.setColour(0, 0, 0, 0, (int) (Math.Max(Math.Min(hideAlpha, 1), 0) * 0xFF));
-                    PC.fillRect(0, 0, 0, 800, 600);
+                    PC.setColour(FISHIE, 0, 0, 0, (int) (Math.Max(Math.Min(hideAlpha, 1), 0) * 0xFF));
+                    PC.fillRect(FISHIE, 0, 0, 800, 600);
                 }
-                PC.setColourize(0, 0);
-                PC.setColourize(1, 0);
+                PC.setColourize(FISHIE, 0);
+                PC.setColourize(NORSAZA, 0);
 
-                PC.drawmodeNormal(1);
+                PC.drawmodeNormal(NORSAZA);
                 float phase;
                 // Draws three copies, each 0.5 time units apart, so the bouncing image leaves a
                 // short trail.
@@ -276,25 +276,25 @@ namespace FishieVsNORSAZA
                 {
                     // One bounce cycle takes 60 time units, which is one full 2π sine period.
                     phase = (time + i * 0.5f) / 60 * math.pi * 2;
-                    PC.drawImageRotF(0, image, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
-                    PC.drawImageRotF(1, imageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
+                    PC.drawImageRotF(FISHIE, image, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
+                    PC.drawImageRotF(NORSAZA, imageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f), a * 5 + math.sin(phase) * 0.25f);
                     // The overlay bounces and tilts at 75% of the base image's amplitude.
-                    PC.drawImageRotF(0, overlayImage, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
-                    PC.drawImageRotF(1, overlayImageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
+                    PC.drawImageRotF(FISHIE, overlayImage, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
+                    PC.drawImageRotF(NORSAZA, overlayImageNorsaza, x - imageWidth, y - imageHeight - abs(math.sin(phase) * 100.0f) * 0.75f, a * 5 + math.sin(phase) * 0.25f * 0.75f);
                 }
 
-                PC.setFont(0, baseFont);
-                PC.setFont(1, baseFontNorsaza);
-                PC.setColour(0, 0xFF, 0xFF, 0xFF, 0xFF);
-                PC.setColour(1, 0xFF, 0xFF, 0xFF, 0xFF);
-                PC.drawmodeAdd(1);
+                PC.setFont(FISHIE, baseFont);
+                PC.setFont(NORSAZA, baseFontNorsaza);
+                PC.setColour(FISHIE, 0xFF, 0xFF, 0xFF, 0xFF);
+                PC.setColour(NORSAZA, 0xFF, 0xFF, 0xFF, 0xFF);
+                PC.drawmodeAdd(NORSAZA);
                 // At most 40 characters are drawn. The leading characters are removed as they
                 // scroll off, so this window keeps up with the text.
                 string drawnScrollerText = remainingScrollerText.Substring(0, min(40, remainingScrollerText.Length));
                 // The factor a pushes the banner down while the title is spinning in or out. At
                 // rest a is 0 and the banner sits at y = 580.
-                PC.drawString(0, drawnScrollerText, scrollerOffset, 580 + PCR.fontAscent(baseFont) * 1.5f * a);
-                PC.drawString(1, drawnScrollerText, scrollerOffset, 580 + PCR.fontAscent(baseFont) * 1.5f * a);
+                PC.drawString(FISHIE, drawnScrollerText, scrollerOffset, 580 + PCR.fontAscent(baseFont) * 1.5f * a);
+                PC.drawString(NORSAZA, drawnScrollerText, scrollerOffset, 580 + PCR.fontAscent(baseFont) * 1.5f * a);
 
                 // This loop runs once. The two rectangles use layer 2 and move on sine waves of
                 // different periods.
@@ -303,10 +303,10 @@ namespace FishieVsNORSAZA
                     int wide = PC.graphics.PreferredBackBufferWidth;
                     int high = PC.graphics.PreferredBackBufferHeight;
 
-                    PC.fillRect(2, 400 - wide / 2, (int)( abs(math.sin(time * 0.01f)) * high - high / 6), wide, high / 3);
-                    PC.fillRect(2, (int)( (math.sin(time * 0.0127f) * 0.7f + math.sin(time * 0.0227f) * 0.3f) * wide * 0.75f + 300 - wide / 8), 300 - high / 2 + (int)((math.sin(time * 0.0153f) + 1) * high / 2), wide / 4, high);
+                    PC.fillRect(STENCIL, 400 - wide / 2, (int)( abs(math.sin(time * 0.01f)) * high - high / 6), wide, high / 3);
+                    PC.fillRect(STENCIL, (int)( (math.sin(time * 0.0127f) * 0.7f + math.sin(time * 0.0227f) * 0.3f) * wide * 0.75f + 300 - wide / 8), 300 - high / 2 + (int)((math.sin(time * 0.0153f) + 1) * high / 2), wide / 4, high);
                 }
-                PC.drawmodeAdd(1);
+                PC.drawmodeAdd(NORSAZA);
             }
         }
         
@@ -676,29 +676,29 @@ namespace FishieVsNORSAZA
                     titleImageAlpha0 = 1 + 2 * pow(alphaSubset(0f, 0.8f, stateAlpha), 2);
                 }
 
-                PC.setColourize(0, 0);
-                PC.drawmodeAdd(1);
-                PC.setColour(1, 255, 255, 255, 255);
+                PC.setColourize(FISHIE, 0);
+                PC.drawmodeAdd(NORSAZA);
+                PC.setColour(NORSAZA, 255, 255, 255, 255);
                 if (state == STATE_INSTENTERING || state == STATE_INSTIDLE || state == STATE_INSTEXITING)
                 {
-                    PC.drawmodeNormal(0);
-                    PC.setColourize(0, 1);
-                    PC.setColour(0, 0, 0, 0, (int)(overlayAlpha * 255 * 0.5f));
-                    PC.fillRect(0, 0, 0, 600, 600);
-                    PC.setColourize(0, 0);
-                    PC.setColour(0, 255, 255, 255, 255);
-                    PC.setColour(1, 255, 255, 255, 255);
-                    PC.setFont(0, font);
-                    PC.setFont(1, fontNorsaza);
+                    PC.drawmodeNormal(FISHIE);
+                    PC.setColourize(FISHIE, 1);
+                    PC.setColour(FISHIE, 0, 0, 0, (int)(overlayAlpha * 255 * 0.5f));
+                    PC.fillRect(FISHIE, 0, 0, 600, 600);
+                    PC.setColourize(FISHIE, 0);
+                    PC.setColour(FISHIE, 255, 255, 255, 255);
+                    PC.setColour(NORSAZA, 255, 255, 255, 255);
+                    PC.setFont(FISHIE, font);
+                    PC.setFont(NORSAZA, fontNorsaza);
                     for (int i = 0; i < System.Linq.Enumerable.Count(instructions); i++)
                     {
                         // Slide rule shared by these elements: (300 + w + 50) * α - 2w - 50. At α
                         // = 0 the element is off to the left, at α = 1 it is centred on x = 300,
                         // and at α = 3 it is off to the right.
-                        PC.drawString(0, instructions[i], (300 + instructionWidths[i] + 50) * illusImageAlpha0 - instructionWidths[i] * 2 - 50, 300 + stringAscent * (1 + 3 * i));
-                        PC.drawString(1, instructions[i], (300 + instructionWidths[i] + 50) * illusImageAlpha0 - instructionWidths[i] * 2 - 50, 300 + stringAscent * (1 + 3 * i));
+                        PC.drawString(FISHIE, instructions[i], (300 + instructionWidths[i] + 50) * illusImageAlpha0 - instructionWidths[i] * 2 - 50, 300 + stringAscent * (1 + 3 * i));
+                        PC.drawString(NORSAZA, instructions[i], (300 + instructionWidths[i] + 50) * illusImageAlpha0 - instructionWidths[i] * 2 - 50, 300 + stringAscent * (1 + 3 * i));
                     }
-                    PC.drawImageF(0, howToPlay, (300 + howToPlayWidth + 50) * overlayAlpha0 - howToPlayWidth * 2 - 50, 150 - howToPlayHeight);
+                    PC.drawImageF(FISHIE, howToPlay, (300 + howToPlayWidth + 50) * overlayAlpha0 - howToPlayWidth * 2 - 50, 150 - howToPlayHeight);
 
 
                     // 75-unit cycle. sway is a triangle wave from -10 to +10, and hop is a
@@ -714,7 +714,7 @@ namespace FishieVsNORSAZA
                         sway = ((1 - cycle) * (40)) - 10; ;
                     }
                     float hop = (1 - pow((cycle % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f);
-                    PC.drawImageRotF(0, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherWidth * 2 + sway - 50, 125 - teacherHeight + hop, sway * -0.02f);
+                    PC.drawImageRotF(FISHIE, teacher, (550 + teacherWidth + 50) * titleImageAlpha0 - teacherWidth * 2 + sway - 50, 125 - teacherHeight + hop, sway * -0.02f);
                     
                 }
 
@@ -722,27 +722,27 @@ namespace FishieVsNORSAZA
                 {
                     if (showZone)
                     {
-                        PC.setColourize(0, 0);
+                        PC.setColourize(FISHIE, 0);
 
-                        PC.drawImageF(0, post, 0, 600 - 500f * hallwayaAlpha);
+                        PC.drawImageF(FISHIE, post, 0, 600 - 500f * hallwayaAlpha);
 
                         // A second zone line, and its lower panel, are drawn only when the zone
                         // has more than one line.
                         if (System.Linq.Enumerable.Count(strings) > 1)
                         {
-                            PC.drawImageF(0, welcomeBottom, 0, 600 - 500f * hallwaybAlpha);
-                            PC.setFont(0, scruffyFont);
-                            PC.setColour(0, 255, 255, 255, 255);
-                            PC.drawString(0, strings[1], 300 - scruffyWidths[1], 880 - 500f * hallwaybAlpha);
+                            PC.drawImageF(FISHIE, welcomeBottom, 0, 600 - 500f * hallwaybAlpha);
+                            PC.setFont(FISHIE, scruffyFont);
+                            PC.setColour(FISHIE, 255, 255, 255, 255);
+                            PC.drawString(FISHIE, strings[1], 300 - scruffyWidths[1], 880 - 500f * hallwaybAlpha);
                         }
                         
 
-                        PC.drawImageF(0, welcomeTop, 0, 600 - 500f * instructionAlpha);
-                        PC.setFont(0, scruffyFont);
-                        PC.setColour(0, 255, 255, 255, 255);
+                        PC.drawImageF(FISHIE, welcomeTop, 0, 600 - 500f * instructionAlpha);
+                        PC.setFont(FISHIE, scruffyFont);
+                        PC.setColour(FISHIE, 255, 255, 255, 255);
                         // The first zone line is centred, but its left edge never goes left of x =
                         // 150.
-                        PC.drawString(0, strings[0], max(300 - scruffyWidths[0], 150), 760 - 500f * instructionAlpha);
+                        PC.drawString(FISHIE, strings[0], max(300 - scruffyWidths[0], 150), 760 - 500f * instructionAlpha);
                     }
                     else
                     {
@@ -759,13 +759,13 @@ namespace FishieVsNORSAZA
                             sway = ((1 - cycle) * 200) - 50;
                         }
                         float hop = (1 - pow((cycle % 0.5f) * 2 * 2 - 1, 2)) * (-25.0f * 4);
-                        PC.drawImageRotF(0, illusImage, (300 + illusImageWidth + 50) * illusImageAlpha - illusImageWidth * 2 + sway - 50, 250 - illusImageHeight + hop, sway * -0.005f);
+                        PC.drawImageRotF(FISHIE, illusImage, (300 + illusImageWidth + 50) * illusImageAlpha - illusImageWidth * 2 + sway - 50, 250 - illusImageHeight + hop, sway * -0.005f);
                         // Cuts a small bounce for the title out of the first quarter of each
                         // half-cycle.
                         cycle = alphaSubset(0f, 0.25f, cycle * 2 % 1);
                         hop = (1 - pow(cycle * 2 - 1, 2)) * (-12.5f);
-                        PC.drawImageF(0, titleImage, (300 + titleImageWidth + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeight + hop);
-                        PC.drawImageF(1, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidthNorsaza * 2 - 50, 300 - titleImageHeightNorsaza + hop);
+                        PC.drawImageF(FISHIE, titleImage, (300 + titleImageWidth + 50) * titleImageAlpha - titleImageWidth * 2 - 50, 300 - titleImageHeight + hop);
+                        PC.drawImageF(NORSAZA, titleImageNorsaza, (300 + titleImageWidthNorsaza + 50) * titleImageAlpha - titleImageWidthNorsaza * 2 - 50, 300 - titleImageHeightNorsaza + hop);
                     }
 
                 }
@@ -867,19 +867,19 @@ namespace FishieVsNORSAZA
                 // Ease-out: at alpha = 0.5 the prompt has covered 75% of its rise from y = 600 to
                 // minHeight.
                 float easedAlpha = 1 - (1 - alpha) * (1 - alpha);
-                PC.setFont(0, font);
-                PC.setFont(1, fontNorsaza);
-                PC.drawmodeNormal(0);
+                PC.setFont(FISHIE, font);
+                PC.setFont(NORSAZA, fontNorsaza);
+                PC.drawmodeNormal(FISHIE);
                 // The text flashes between white and grey every 25 time units.
                 if (time % 50 < 25)
                 {
-                    PC.setColour(0, 255, 255, 255, 255);
-                    PC.setColour(1, 255, 255, 255, 255);
+                    PC.setColour(FISHIE, 255, 255, 255, 255);
+                    PC.setColour(NORSAZA, 255, 255, 255, 255);
                 }
                 else
                 {
-                    PC.setColour(0, 200, 200, 200, 255);
-                    PC.setColour(1, 200, 200, 200, 255);
+                    PC.setColour(FISHIE, 200, 200, 200, 255);
+                    PC.setColour(NORSAZA, 200, 200, 200, 255);
                 }
                 float y = minHeight * easedAlpha + 600 * (1 - easedAlpha);
                 // A random offset of up to ±2.5 pixels on each frame makes the prompt jitter.
@@ -888,8 +888,8 @@ namespace FishieVsNORSAZA
                 foreach (string instruction in instructions)
                 {
                     y += stringAscent * 1.2f;
-                    PC.drawString(0, instruction, drawX, drawY);
-                    PC.drawString(1, instruction, drawX, drawY);
+                    PC.drawString(FISHIE, instruction, drawX, drawY);
+                    PC.drawString(NORSAZA, instruction, drawX, drawY);
                 }
             }
         }

@@ -304,17 +304,17 @@ namespace FishieVsNORSAZA
             // falls to 4 after 0.1 s and to 2 after 0.2 s.
             worldShake=max(0,worldShake*pow(0.5f,(float)gameTime.ElapsedGameTime.TotalSeconds*10));
 
-            PC.drawmodeNormal(0);
-            PC.setColourize(0,1);
-			PC.setColour(0,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
-            PC.drawImageF(0,background,0,0);
-            PC.setColourize(0,0);
+            PC.drawmodeNormal(FISHIE);
+            PC.setColourize(FISHIE,1);
+			PC.setColour(FISHIE,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
+            PC.drawImageF(FISHIE,background,0,0);
+            PC.setColourize(FISHIE,0);
 
-            PC.drawmodeNormal(1);
-            PC.setColourize(1,1);
-			PC.setColour(1,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
-            PC.drawImageF(1,norsazaBackground,0,0);
-            PC.setColourize(1,0);
+            PC.drawmodeNormal(NORSAZA);
+            PC.setColourize(NORSAZA,1);
+			PC.setColour(NORSAZA,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
+            PC.drawImageF(NORSAZA,norsazaBackground,0,0);
+            PC.setColourize(NORSAZA,0);
 
             List<Board> boards2=new List<Board>(boards);
 
@@ -339,19 +339,19 @@ namespace FishieVsNORSAZA
 
 			// draw the additive background effect.
 			{
-				PC.drawmodeAdd(0);
-				PC.setColourize(0,1);
-				PC.setColour(0,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
-				PC.fillRect(0,0,0,600,600);
-				PC.setColourize(0,0);
-				PC.drawmodeNormal(0);
+				PC.drawmodeAdd(FISHIE);
+				PC.setColourize(FISHIE,1);
+				PC.setColour(FISHIE,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
+				PC.fillRect(FISHIE,0,0,600,600);
+				PC.setColourize(FISHIE,0);
+				PC.drawmodeNormal(FISHIE);
 
-				PC.drawmodeAdd(1);
-				PC.setColourize(1,1);
-				PC.setColour(1,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
-				PC.fillRect(1,0,0,600,600);
-				PC.setColourize(1,0);
-				PC.drawmodeNormal(1);
+				PC.drawmodeAdd(NORSAZA);
+				PC.setColourize(NORSAZA,1);
+				PC.setColour(NORSAZA,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
+				PC.fillRect(NORSAZA,0,0,600,600);
+				PC.setColourize(NORSAZA,0);
+				PC.drawmodeNormal(NORSAZA);
 			}
 
 			boards2=new List<Board>(boards);
@@ -372,16 +372,16 @@ namespace FishieVsNORSAZA
 				boards2.Remove(sel);
 			}
 
-            PC.setColourize(0,1);
-			PC.setColour(0,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
-            PC.drawmodeNormal(0);
+            PC.setColourize(FISHIE,1);
+			PC.setColour(FISHIE,(int)boardColourize[0],(int)boardColourize[1],(int)boardColourize[2],255);
+            PC.drawmodeNormal(FISHIE);
             // The foreground is centred on an 800x600 screen. norsazaForeground below is placed
             // using foreground's size, so both images line up only if they are the same size.
-            PC.drawImageF(0,foreground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
-            PC.setColourize(1,0);
+            PC.drawImageF(FISHIE,foreground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
+            PC.setColourize(NORSAZA,0);
 
-            PC.drawmodeNormal(1);
-            PC.drawImageF(1,norsazaForeground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
+            PC.drawmodeNormal(NORSAZA);
+            PC.drawImageF(NORSAZA,norsazaForeground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
 
             // draw the colourized additive foreground effect.
             {
@@ -391,12 +391,12 @@ namespace FishieVsNORSAZA
 				int alph=(int)(255*(0.5f+pow(PC.getVolume(),0.5f)*0.5f));
                 // This uses the inverse of the colourize tint, so the additive pass brightens the
                 // channels that the tint left dark.
-                PC.setColour(0,255-(int)boardColourize[0],255-(int)boardColourize[1],255-(int)boardColourize[2],alph);
+                PC.setColour(FISHIE,255-(int)boardColourize[0],255-(int)boardColourize[1],255-(int)boardColourize[2],alph);
 
-                PC.drawmodeAdd(0);
-                PC.drawImageF(0,foreground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
-                PC.setColourize(0,0);
-                PC.drawmodeNormal(0);
+                PC.drawmodeAdd(FISHIE);
+                PC.drawImageF(FISHIE,foreground,(800-PCR.imageWidth(foreground))/2,(600-PCR.imageHeight(foreground))/2);
+                PC.setColourize(FISHIE,0);
+                PC.drawmodeNormal(FISHIE);
             }
 
             boards2=new List<Board>(boards);
