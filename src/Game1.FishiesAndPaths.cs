@@ -695,9 +695,9 @@ namespace FishieVsNORSAZA
 				
 				// Walls sit 15 plus 0.7 of the radius inside the 600-wide pond; hitting one
 				// reflects that velocity axis at half speed.
-				if (positionx > 600f - radius * 0.7f - 15f)
+				if (positionx > PLAYFIELD_SIZE_X - radius * 0.7f - 15f)
 				{
-					positionx = 600f - radius * 0.7f - 15f;
+					positionx = PLAYFIELD_SIZE_X - radius * 0.7f - 15f;
 					velocityx = -abs(velocityx) * 0.5f;
 				}
 				if (positionx < radius * 0.7f + 15f)
@@ -705,9 +705,9 @@ namespace FishieVsNORSAZA
 					positionx = radius * 0.7f + 15f;
 					velocityx = abs(velocityx) * 0.5f;
 				}
-				if (positiony > 600f - radius * 0.7f - 15f)
+				if (positiony > PLAYFIELD_SIZE_Y - radius * 0.7f - 15f)
 				{
-					positiony = 600f - radius * 0.7f - 15f;
+					positiony = PLAYFIELD_SIZE_Y - radius * 0.7f - 15f;
 					velocityy = -abs(velocityy) * 0.5f;
 				}
 				if (positiony < radius * 0.7f + 15f)

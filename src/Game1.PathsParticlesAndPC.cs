@@ -60,9 +60,9 @@ namespace FishieVsNORSAZA
                     this.x = r + 15f;
                     this.dx = Game1.abs(this.dx);
                 }
-                if (this.x >= 600f - this.r - 15f)
+                if (this.x >= PLAYFIELD_SIZE_X - this.r - 15f)
                 {
-                    this.x = 600f - this.r - 15f;
+                    this.x = PLAYFIELD_SIZE_X - this.r - 15f;
                     this.dx = -Game1.abs(this.dx);
                 }
                 if (this.y <= r + 15f)
@@ -70,9 +70,9 @@ namespace FishieVsNORSAZA
                     this.y = r + 15f;
                     this.dy = Game1.abs(this.dy);
                 }
-                if (this.y >= 600f - this.r - 15f)
+                if (this.y >= PLAYFIELD_SIZE_Y - this.r - 15f)
                 {
-                    this.y = 600f - this.r - 15f;
+                    this.y = PLAYFIELD_SIZE_Y - this.r - 15f;
                     this.dy = -Game1.abs(this.dy);
                 }
                 return new Vector2(this.x, this.y);

@@ -938,7 +938,7 @@ namespace FishieVsNORSAZA
 
                 PC.setColour(FISHIE, col, col, col, 255);
 
-                PC.fillRect(FISHIE, 0, 0, 600, 600);
+                PC.fillRect(FISHIE, 0, 0, PLAYFIELD_SIZE_X, PLAYFIELD_SIZE_Y);
 
                 PC.drawImage(FISHIE, images[index], 300 - PCR.imageWidth(images[index]) / 2, 300 - PCR.imageHeight(images[index]) / 2);
 
@@ -1023,7 +1023,7 @@ namespace FishieVsNORSAZA
                 remainingScrollerText = scrollerText;
                 // The scroller text starts at x 600, which is just past the right edge of the
                 // 600-wide play area.
-                scrollerOffset = 600;
+                scrollerOffset = PLAYFIELD_SIZE_X;
             }
         }
     }

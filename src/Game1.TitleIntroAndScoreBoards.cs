@@ -88,7 +88,7 @@ namespace FishieVsNORSAZA
                         ease = progress * progress;
                         // A restart slides in from past the right edge (600 + imageWidth) rather
                         // than from the left. hideAlpha is left untouched here.
-                        x = ease * 300f + (1 - ease) * (600 + imageWidth);
+                        x = ease * 300f + (1 - ease) * (PLAYFIELD_SIZE_X + imageWidth);
                         y = 300f;
                         a = (1 - progress) * 2;
                     }
@@ -154,7 +154,7 @@ namespace FishieVsNORSAZA
                         // 1. At t = 0.5 it gives 0.375. The board slides right from 300 to off the
                         // right edge.
                         ease = progress * 0.5f + (progress * progress * 0.5f);
-                        x = ease * (600 + imageWidth) + (1 - ease) * 300;
+                        x = ease * (PLAYFIELD_SIZE_X + imageWidth) + (1 - ease) * 300;
                         y = 300f;
                         a = progress;
                     }
@@ -684,7 +684,7 @@ namespace FishieVsNORSAZA
                     PC.drawmodeNormal(FISHIE);
                     PC.setColourize(FISHIE, 1);
                     PC.setColour(FISHIE, 0, 0, 0, (int)(overlayAlpha * 255 * 0.5f));
-                    PC.fillRect(FISHIE, 0, 0, 600, 600);
+                    PC.fillRect(FISHIE, 0, 0, PLAYFIELD_SIZE_X, PLAYFIELD_SIZE_Y);
                     PC.setColourize(FISHIE, 0);
                     PC.setColour(FISHIE, 255, 255, 255, 255);
                     PC.setColour(NORSAZA, 255, 255, 255, 255);

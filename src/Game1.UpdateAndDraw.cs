@@ -342,14 +342,14 @@ namespace FishieVsNORSAZA
 				PC.drawmodeAdd(FISHIE);
 				PC.setColourize(FISHIE,1);
 				PC.setColour(FISHIE,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
-				PC.fillRect(FISHIE,0,0,600,600);
+				PC.fillRect(FISHIE,0,0,PLAYFIELD_SIZE_X,PLAYFIELD_SIZE_Y);
 				PC.setColourize(FISHIE,0);
 				PC.drawmodeNormal(FISHIE);
 
 				PC.drawmodeAdd(NORSAZA);
 				PC.setColourize(NORSAZA,1);
 				PC.setColour(NORSAZA,(int)boardColour[0],(int)boardColour[1],(int)boardColour[2],255);
-				PC.fillRect(NORSAZA,0,0,600,600);
+				PC.fillRect(NORSAZA,0,0,PLAYFIELD_SIZE_X,PLAYFIELD_SIZE_Y);
 				PC.setColourize(NORSAZA,0);
 				PC.drawmodeNormal(NORSAZA);
 			}
