@@ -171,47 +171,47 @@ namespace FishieVsNORSAZA
                     // the distToMult chests in stage 2.
                     distFromCentre = 20f;
 
-                    Vector2 o25 = rv(-3 * distFromCentre, -1 * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(-2.5f * distFromCentre, 1 * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(-2f * distFromCentre, 2.5f * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(0f * distFromCentre, 2.5f * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(2f * distFromCentre, 2.5f * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(3 * distFromCentre, -1 * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o25 = rv(2.5f * distFromCentre, 1 * distFromCentre, angleZ);
-                    esas(sx + o25.X, sy + o25.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    Vector2 outline = rv(-3 * distFromCentre, -1 * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(-2.5f * distFromCentre, 1 * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(-2f * distFromCentre, 2.5f * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(0f * distFromCentre, 2.5f * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(2f * distFromCentre, 2.5f * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(3 * distFromCentre, -1 * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    outline = rv(2.5f * distFromCentre, 1 * distFromCentre, angleZ);
+                    esas(sx + outline.X, sy + outline.Y, 0, angleZ + math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
 
                     // hinge
                     Vector2 h = rv(-3.5f * distFromCentre, -1.75f * distFromCentre, angleZ);
                     // la is recomputed for each target so every arc's radius equals that point's
                     // distance from the shared hinge point h.
-                    Vector2 o26 = rv(-3 * distFromCentre, -2.5f * distFromCentre, angleZ);
-                    float la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o26 = rv(-1 * distFromCentre, -2.5f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o26 = rv(1 * distFromCentre, -2.5f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o26 = rv(3 * distFromCentre, -2.5f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    Vector2 lid = rv(-3 * distFromCentre, -2.5f * distFromCentre, angleZ);
+                    float la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(-1 * distFromCentre, -2.5f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(1 * distFromCentre, -2.5f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(3 * distFromCentre, -2.5f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
 
-                    o26 = rv(-2f * distFromCentre, -3.5f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o26 = rv(0f * distFromCentre, -4f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
-                    o26 = rv(2f * distFromCentre, -3.5f * distFromCentre, angleZ);
-                    la = length(o26.X - h.X, o26.Y - h.Y);
-                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(o26.X - h.X, o26.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(-2f * distFromCentre, -3.5f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(0f * distFromCentre, -4f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
+                    lid = rv(2f * distFromCentre, -3.5f * distFromCentre, angleZ);
+                    la = length(lid.X - h.X, lid.Y - h.Y);
+                    ere(sx + h.X, sy + h.Y, la, la, 0, vToA(lid.X - h.X, lid.Y - h.Y, 0f) + math.pi * 0.5f, thickness, 0, math.pi * 0.5f, (new Vector3(0.7f, 0.5f, 0.3f)));
 
                     pf(300f, 100f, 0f);
                 }
